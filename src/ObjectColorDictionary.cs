@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Closed generic type so Unity can serialize it as a field.
+/// </summary>
+[Serializable]
+public class ObjectColorDictionary : SerializableDictionary<UnityEngine.Object, Color>
+{ }

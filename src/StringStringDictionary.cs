@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Closed generic type so Unity can serialize it as a field.
+/// </summary>
+[Serializable]
+public class StringStringDictionary : SerializableDictionary<string, string>
+{
+}
