@@ -2,33 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
  
-[System.Serializable]
-public enum PlatformButtons
-{
-    Xbox_A,
-    Xbox_B,
-    Xbox_X,
-    Xbox_Y,
-    PC_A,
-    PC_W,
-    PC_S,
-    PC_D,
-}
-[System.Serializable]
-public class PlatformSpriteDictionary : SerializableDictionary<PlatformButtons, Sprite> {}
-
-[Serializable]
-public enum ButtonPos
-{
-    TopButton,
-    LeftButton,
-    BottomButton,
-    RightButton,
-}
-
-[Serializable]
-public class ButtonImagesAndSprite : SerializableDictionary<ButtonPos, Image> {}
-
 public class ButtonSpriteChangerPlatformBased : MonoBehaviour
 {
     [SerializeField] private PlatformSpriteDictionary platformSpriteDictionary = new PlatformSpriteDictionary();

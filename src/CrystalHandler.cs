@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Rewired;
-using Photon.Pun;
 
 /// <summary>
 /// Relays each state change to every CrystalHelper in the list, in list order.

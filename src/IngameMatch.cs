@@ -1362,4 +1362,3 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     private int lastOpenerOfIngameMenuJoystickNumber;
     bool isInShop;
 }
-public enum GameMode { WizardRumble, CrystalHeist, CheckpointRelay, DefendTheEye, Tutorial, TestLevel, KatanaDuels, Plinko }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MapGenerator;
 using Photon;
 using UnityEngine;
 

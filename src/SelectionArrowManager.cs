@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.EventSystems;
-using DG.Tweening;
-using Photon.Pun;
 using System;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
-using DG.Tweening;
 
 /// <summary>
 /// Runs the timed shop phase: the timer, networked shop and hand card draws, ownership transfer and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon.Pun;
 
 /// <summary>
 /// Once started, keeps one practice enemy alive and respawns it after it dies.

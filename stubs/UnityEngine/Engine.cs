@@ -35,7 +35,8 @@ namespace UnityEngine
         private static string sceneToLoad;
         private static int sceneIndex;
 
-        // Clears the whole world: objects, resources, time, input, and the random seed.
+        // Clears the whole world: objects, resources, time, input, the random seed, and the state of
+        // the Photon and Steam stand-ins.
         public static void Reset()
         {
             objects.Clear();
@@ -54,6 +55,8 @@ namespace UnityEngine
             Input.Reset();
             Random.InitState(12345);
             Physics.Reset();
+            PhotonNetwork.Reset();
+            Steamworks.SteamHost.Callbacks.Clear();
         }
 
         // Loads a scene at once: unloads the last one (but what is kept through DontDestroyOnLoad),
