@@ -17,6 +17,7 @@ public static class PhotonNetwork
     private static bool online;
     private static Room currentRoom;
     private static int lastViewId;
+    private static readonly List<GameObject> instantiated = new List<GameObject>();
 
     public static readonly PhotonPlayer player = new PhotonPlayer();
 
@@ -27,6 +28,7 @@ public static class PhotonNetwork
         offline = online = false;
         currentRoom = null;
         lastViewId = 0;
+        instantiated.Clear();
         player.ID = -1;
         AuthValues = null;
     }
@@ -170,9 +172,24 @@ public static class PhotonNetwork
             Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + (connected ? "ConnectedToMaster" : "Disconnected"));
             return false;
         }
-        currentRoom = null;
-        Callback("OnLeftRoom");
+        LeaveCurrentRoom();
         return true;
+    }
+
+    // Leaving a room online destroys what this client instantiated in it, as PUN does; the
+    // offline room keeps it.
+    private static void LeaveCurrentRoom()
+    {
+        currentRoom = null;
+        if (online)
+        {
+            foreach (GameObject go in instantiated)
+            {
+                UnityEngine.Object.Destroy(go);
+            }
+        }
+        instantiated.Clear();
+        Callback("OnLeftRoom");
     }
 
     public static void Disconnect()
@@ -188,8 +205,7 @@ public static class PhotonNetwork
         }
         if (currentRoom != null)
         {
-            currentRoom = null;
-            Callback("OnLeftRoom");
+            LeaveCurrentRoom();
         }
         online = false;
         player.ID = -1;
@@ -222,6 +238,7 @@ public static class PhotonNetwork
             view.viewID = 0;
             view.ownerId = 0;
         }
+        instantiated.Add(go);
         return go;
     }
 

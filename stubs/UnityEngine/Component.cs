@@ -130,7 +130,9 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)Activator.CreateInstance(typeof(T), true);
+            T asset = (T)Activator.CreateInstance(typeof(T), true);
+            FillSerializedDefaults(asset);
+            return asset;
         }
     }
 

@@ -87,6 +87,7 @@ namespace UnityEngine
             using (Engine.Building())
             {
                 c = Attach((Component)Activator.CreateInstance(type, true));
+                FillSerializedDefaults(c);
             }
             Engine.Refresh(this);
             return c;

@@ -298,6 +298,29 @@ namespace UnityEngine
             return t.IsValueType || t.IsSerializable;
         }
 
+        // What Unity's serializer gives a new component or asset: a serialized field of a
+        // [Serializable] class, an array or a list is never null.
+        internal static void FillSerializedDefaults(object target)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(target) != null || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t))
+                {
+                    continue;
+                }
+                f.SetValue(target, t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : NewInstance(t));
+            }
+        }
+
+        // Like Unity's serializer, a class without a parameterless constructor is made without one.
+        private static object NewInstance(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : RuntimeHelpers.GetUninitializedObject(t);
+        }
+
         private static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum)
@@ -327,7 +350,7 @@ namespace UnityEngine
                 return copy;
             }
             (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-            object result = value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType(), true);
+            object result = value.GetType().IsValueType ? value : NewInstance(value.GetType());
             CopyFields(value, result, map);
             (result as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return result;

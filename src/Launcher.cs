@@ -1,0 +1,79 @@
+using Steamworks;
+using UnityEngine;
+
+/// <summary>
+/// Connects to Photon and joins a room: roomToJoin, or a random open room when joinRandomRoom is
+/// set, creating one when none is open. A created room is named after this player's Steam ID, the
+/// name that invites and Discord join secrets carry.
+/// </summary>
+public class Launcher : PhotonManager<Launcher>
+{
+    [SerializeField]
+    private string gameVersion = "1";
+
+    public bool joinRandomRoom = true;
+    public string roomToJoin;
+
+    public DiscordController discordController;
+
+    /// <summary>
+    /// Set while this launcher is joining, so that Photon callbacks for other reasons, such as
+    /// starting the offline mode, are left alone.
+    /// </summary>
+    private bool connecting;
+
+    public void Connect()
+    {
+        connecting = true;
+        if (PhotonNetwork.connected)
+        {
+            JoinRoom();
+        }
+        else
+        {
+            PhotonNetwork.ConnectUsingSettings(gameVersion);
+        }
+    }
+
+    private void JoinRoom()
+    {
+        if (joinRandomRoom)
+        {
+            PhotonNetwork.JoinRandomRoom();
+        }
+        else
+        {
+            PhotonNetwork.JoinRoom(roomToJoin);
+        }
+    }
+
+    void OnConnectedToMaster()
+    {
+        if (connecting)
+        {
+            JoinRoom();
+        }
+    }
+
+    void OnPhotonRandomJoinFailed(object[] codeAndMsg)
+    {
+        if (connecting)
+        {
+            PhotonNetwork.CreateRoom(SteamUser.GetSteamID().ToString());
+        }
+    }
+
+    void OnPhotonJoinRoomFailed(object[] codeAndMsg)
+    {
+        if (connecting)
+        {
+            connecting = false;
+            Manager<Announcer>.Instance.Announce("Could not join room " + roomToJoin + ": " + codeAndMsg[1]);
+        }
+    }
+
+    void OnJoinedRoom()
+    {
+        connecting = false;
+    }
+}

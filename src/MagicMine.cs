@@ -1,0 +1,89 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A mine laid where the spell spawns it. It blows when someone other than its caster steps on it,
+/// or when destroy is set: a thick projectile that hits it sets destroy to blowWhenShot. Blowing
+/// leaves its explosion, credited to the caster.
+/// </summary>
+public class MagicMine : AbilityResult
+{
+    [Tooltip("A thick projectile that hits the mine sets it off.")]
+    public bool blowWhenShot = true;
+    /// <summary>
+    /// Set to blow the mine.
+    /// </summary>
+    public bool destroy;
+    [SerializeField]
+    private ProjectileHitEffect explosionPrefab;
+
+    private Wizard caster;
+
+    public override event EventHandler InitEvent;
+    public override event EventHandler OnHitEvent;
+
+    [PunRPC]
+    public override void InitWithTarget(int casterPlayerNumber, Vector3 targetPos, Vector3 thisPos, Quaternion thisRot)
+    {
+        Lay(IngameMatch.GetPlayer(casterPlayerNumber).wizard, thisPos, thisRot);
+    }
+
+    [PunRPC]
+    public override void InitWithPower(int casterPlayerNumber, Vector3 direction, float power, Vector3 thisPos, Quaternion thisRot)
+    {
+        Lay(IngameMatch.GetPlayer(casterPlayerNumber).wizard, thisPos, thisRot);
+    }
+
+    /// <summary>
+    /// An enemy's mine has no caster: wizards set it off, enemies do not.
+    /// </summary>
+    [PunRPC]
+    public override void InitWithTargetAsEnemy(int enemyLayer, Vector3 targetPos, Vector3 thisPos, Quaternion thisRot)
+    {
+        Lay(null, thisPos, thisRot);
+    }
+
+    private void Lay(Wizard caster, Vector3 thisPos, Quaternion thisRot)
+    {
+        this.caster = caster;
+        transform.position = thisPos;
+        transform.rotation = thisRot;
+        gameObject.SetActive(true);
+        destroy = false;
+        InitEvent?.Invoke(this, EventArgs.Empty);
+    }
+
+    private void Update()
+    {
+        if (destroy)
+        {
+            Blow();
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<IHealth>() != null && other.GetComponent<Wizard>() != caster)
+        {
+            destroy = true;
+        }
+    }
+
+    /// <summary>
+    /// Every client blows its own copy of the mine, as every client explodes its own projectiles.
+    /// </summary>
+    private void Blow()
+    {
+        destroy = false;
+        if (explosionPrefab != null)
+        {
+            ProjectileHitEffect explosion = Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+            foreach (ProjectileHitEffect effect in explosion.GetComponents<ProjectileHitEffect>())
+            {
+                effect.Init(caster);
+            }
+        }
+        OnHitEvent?.Invoke(this, EventArgs.Empty);
+        gameObject.SetActive(false);
+    }
+}
