@@ -49,6 +49,7 @@ public class MenuHandlerPlaceholder : Manager<MenuHandlerPlaceholder>
         input.inModeSelection = true;
         roomEntry.Select();
         roomEntry = null;
+        Manager<PoolManager>.Instance.StartPool();
 
         // Nobody holds a selection until they join.
         for (int i = 0; i < input.currentlySelected.Count; i++)

@@ -1,0 +1,134 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs the commands of an input script, one a line ('#' starts a comment), feeding the devices
+/// and running frames: wait, down, up, tap, axis, key, input, mouse, steam, discord and show.
+/// </summary>
+public static class InputScript
+{
+    public static void Run(TextReader script)
+    {
+        string line;
+        while (!Engine.QuitRequested && (line = script.ReadLine()) != null)
+        {
+            int comment = line.IndexOf('#');
+            string command = (comment >= 0 ? line.Substring(0, comment) : line).Trim();
+            if (command.Length == 0)
+            {
+                continue;
+            }
+            Console.WriteLine("> " + command);
+            try
+            {
+                Execute(command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine("Input script: cannot read '" + command + "': " + e.Message);
+            }
+        }
+    }
+
+    private static void Execute(string[] words)
+    {
+        switch (words[0])
+        {
+            case "wait":
+                Engine.RunFor(Number(words[1]));
+                break;
+            case "down":
+                Player(words[1]).SetButton(words[2], true);
+                break;
+            case "up":
+                Player(words[1]).SetButton(words[2], false);
+                break;
+            case "tap":
+                // Pressed for one frame and released in the next, so that actions taken on release
+                // happen too.
+                Player(words[1]).SetButton(words[2], true);
+                Engine.RunFrame();
+                Player(words[1]).SetButton(words[2], false);
+                Engine.RunFrame();
+                break;
+            case "axis":
+                Player(words[1]).SetAxis(words[2], Number(words[3]));
+                break;
+            case "key":
+                Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), words[2] == "down");
+                break;
+            case "input":
+                Input.SetInput(words[1], Number(words[2]));
+                break;
+            case "mouse":
+                Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
+                break;
+            case "steam":
+                Steam(words);
+                break;
+            case "discord":
+                if (words[1] != "join")
+                {
+                    throw new ArgumentException("discord takes: join SECRET");
+                }
+                DiscordRpc.Join(words[2]);
+                break;
+            case "show":
+                Show();
+                break;
+            default:
+                throw new ArgumentException("unknown command " + words[0]);
+        }
+    }
+
+    private static void Steam(string[] words)
+    {
+        switch (words[1])
+        {
+            case "overlay":
+                SteamHost.Raise(new GameOverlayActivated_t { m_bActive = byte.Parse(words[2]) });
+                break;
+            case "invite":
+                SteamHost.Raise(new GameLobbyJoinRequested_t { m_steamIDFriend = new CSteamID(ulong.Parse(words[2])), m_steamIDLobby = new CSteamID(ulong.Parse(words[3])) });
+                break;
+            case "join":
+                SteamHost.Raise(new GameRichPresenceJoinRequested_t { m_steamIDFriend = new CSteamID(ulong.Parse(words[2])), m_rgchConnect = words[3] });
+                break;
+            default:
+                throw new ArgumentException("steam takes: overlay 1|0, invite FRIEND LOBBY, join FRIEND CONNECT");
+        }
+    }
+
+    /// <summary>
+    /// Prints the screen: the text of every active Text and TextMeshProUGUI.
+    /// </summary>
+    public static void Show()
+    {
+        Console.WriteLine("--- screen ---");
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
+        }
+        foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
+        }
+        Console.WriteLine("--------------");
+    }
+
+    private static Rewired.Player Player(string id)
+    {
+        return Rewired.ReInput.players.GetPlayer(int.Parse(id)) ?? throw new ArgumentException("no Rewired player " + id);
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+}
