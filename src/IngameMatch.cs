@@ -756,7 +756,9 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
         Manager<MenuHandlerPlaceholder>.Instance.InMenu = true;
 
         Manager<CrystalHandler>.Instance.ShowAll();
-        Manager<ShopManager>.Instance.ResetShop();
+        // ResetShop looks up the users' panels, which needs the shop active; it hides it again.
+        shop.gameObject.SetActive(true);
+        shop.ResetShop();
 		foreach( PlayerPun pw in FindObjectsOfType<PlayerPun>() ) {
             pw.ready = false;
 			pw.wizard.ResetWizard();

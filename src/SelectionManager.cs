@@ -35,6 +35,7 @@ public class SelectionManager : PunBehaviourManager<SelectionManager>
             // The shop is entered from the hat selection, and the match is on from here.
             fromHat = true;
             inGame = true;
+            Manager<InputHandler>.Instance.inModeSelection = false;
             if (PhotonNetwork.isMasterClient)
             {
                 PunBehaviourManager<IngameMatch>.Instance.MatchStart();

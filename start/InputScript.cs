@@ -106,11 +106,24 @@ public static class InputScript
     }
 
     /// <summary>
-    /// Prints the screen: the text of every active Text and TextMeshProUGUI.
+    /// Prints the screen: the text of every active Text and TextMeshProUGUI, and, in place of the
+    /// picture that is not drawn, each wizard and crystal as it would be seen.
     /// </summary>
     public static void Show()
     {
         Console.WriteLine("--- screen ---");
+        foreach (Wizard wizard in UnityEngine.Object.FindObjectsOfType<Wizard>())
+        {
+            Vector3 at = wizard.transform.position;
+            var healthBar = (Image)wizard.Get("healthBar");
+            Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+                + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + ", dust " + wizard.Dust
+                + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe);
+        }
+        foreach (CrystalHelper crystal in UnityEngine.Object.FindObjectsOfType<CrystalHelper>())
+        {
+            Console.WriteLine(crystal.name + ": " + crystal.State);
+        }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
         {
             Console.WriteLine(text.name + ": " + text.text);

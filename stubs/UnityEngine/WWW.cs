@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: makes the real request with .NET's HTTP client and is waited on as a
-// yield instruction until it ends (in an error, where there is no network).
+// yield instruction until it ends (in an error, where there is no network, which it prints).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<string> request;
+        private bool reported;
 
         public WWW(string url)
         {
@@ -26,7 +27,19 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return !isDone; }
+            get
+            {
+                if (!isDone)
+                {
+                    return true;
+                }
+                if (request.IsFaulted && !reported)
+                {
+                    reported = true;
+                    Console.WriteLine("WWW: " + url + " failed: " + error);
+                }
+                return false;
+            }
         }
 
         public string error
