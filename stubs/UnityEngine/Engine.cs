@@ -39,6 +39,14 @@ namespace UnityEngine
         // the Photon and Steam stand-ins.
         public static void Reset()
         {
+            // What was in the world is gone, as for a new run: references still held compare
+            // equal to null.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                go.inScene = false;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             coroutines.Clear();
             toDestroy.Clear();
