@@ -107,7 +107,8 @@ public static class InputScript
 
     /// <summary>
     /// Prints the screen: the text of every active Text and TextMeshProUGUI, and, in place of the
-    /// picture that is not drawn, each wizard and crystal as it would be seen.
+    /// picture and sound that are not made, each wizard and crystal as it would be seen and what
+    /// plays.
     /// </summary>
     public static void Show()
     {
@@ -123,6 +124,10 @@ public static class InputScript
         foreach (CrystalHelper crystal in UnityEngine.Object.FindObjectsOfType<CrystalHelper>())
         {
             Console.WriteLine(crystal.name + ": " + crystal.State);
+        }
+        foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null))
+        {
+            Console.WriteLine("Sound: " + source.name + " plays " + source.clip.name);
         }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
         {

@@ -28,6 +28,7 @@ public static partial class GameScene
         camera.transform.position = new Vector3(0, 16, -12);
         camera.transform.rotation = Quaternion.Euler(55, 0, 0);
         camera.gameObject.AddComponent<Animator>();
+        camera.gameObject.AddComponent<CameraController>();
         Node<AudioSource>("CameraAudio", camera.transform);
 
         Node<EventSystem>("EventSystem");
