@@ -516,7 +516,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
             FindObjectOfType<Animation>().Play();
         }
         // Load/unload
-        if (!inShop && !loading && !photonLoading)
+        if (!isInShop && !loading && !photonLoading)
         {
             if(GameMode == GameMode.DefendTheEye)
             {

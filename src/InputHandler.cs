@@ -408,7 +408,9 @@ public class InputHandler : Manager<InputHandler>
                 }
                 else
                 {
-                    ReWiredDoTwoAxisConvert(axisStringDictionarie["LeftStickXBoth"], rePlayers[i], 0, 0);
+                    // Sends the X block's value again, so a centred Y does not stop a sideways
+                    // move.
+                    ReWiredDoTwoAxisConvert(axisStringDictionarie["LeftStickXBoth"], rePlayers[i], moveVectorL.x, moveVectorL.y);
                 }
 
                 

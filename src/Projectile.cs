@@ -599,9 +599,8 @@ public class Projectile : AbilityResult
 
         if (damagedPlayer)
         {
-            // Compares a GameObject with a Wizard, so this check does not match the caster by
-            // type.
-            if (damagedPlayer != caster)
+            // A wizard hit by its own spell is not its own last damager.
+            if (caster == null || damagedPlayer != caster.gameObject)
             {
                 
 

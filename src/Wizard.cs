@@ -1167,6 +1167,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
         Slippery = false; //makes sure the player lands
 
         lastDamager = null;
+        goldGiven = false;
 
         dead = false;
 
@@ -1920,7 +1921,10 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                 Movement(this, new Vector2(axisMovementX, axisMovementY));
                 return true;
             case InputEnums.InputAction.RotateMovement:
-                if (axisMovementX > Manager<InputHandler>.Instance.axisDeadZone || axisMovementY > Manager<InputHandler>.Instance.axisDeadZone)
+                if (axisMovementX > Manager<InputHandler>.Instance.axisDeadZone ||
+                    axisMovementY > Manager<InputHandler>.Instance.axisDeadZone ||
+                    axisMovementX < -Manager<InputHandler>.Instance.axisDeadZone ||
+                    axisMovementY < -Manager<InputHandler>.Instance.axisDeadZone)
                 {
                     UsingKeyboard = false;
                 }

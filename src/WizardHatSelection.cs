@@ -61,9 +61,8 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                     case InputEnums.InputAction.SouthWest:
                         break;
                     case InputEnums.InputAction.Down:
-                        // players is 0-based, hence playerNumber - 1, while selectedCat uses the
-                        // 1-based number directly.
-                        if (IngameMatch.Active.players[playerNumber - 1].wizard.selectReady)
+                        // The player is found by its 1-based number, which also indexes selectedCat.
+                        if (IngameMatch.GetPlayer(playerNumber).wizard.selectReady)
                         {
                             // Category wraps around: 2 goes back to 0 going down, 0 goes to 2
                             // going up.
@@ -80,11 +79,11 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                             // for everyone, then HatSelectDelay throttles further input for 0.2
                             // seconds.
                             Manager<SelectionArrowManager>.Instance.GetComponent<PhotonView>().RPC("ChangeSelection", PhotonTargets.All, playerNumber, selectedCat[playerNumber]);
-                            StartCoroutine(IngameMatch.Active.players[playerNumber - 1].wizard.HatSelectDelay(0.2f));
+                            StartCoroutine(IngameMatch.GetPlayer(playerNumber).wizard.HatSelectDelay(0.2f));
                         }
                         return true;
                     case InputEnums.InputAction.Up:
-                        if (IngameMatch.Active.players[playerNumber - 1].wizard.selectReady)
+                        if (IngameMatch.GetPlayer(playerNumber).wizard.selectReady)
                         {
                             if (selectedCat[playerNumber] > 0)
                             {
@@ -96,7 +95,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                             }
 
                             Manager<SelectionArrowManager>.Instance.GetComponent<PhotonView>().RPC("ChangeSelection", PhotonTargets.All, playerNumber, selectedCat[playerNumber]);
-                            StartCoroutine(IngameMatch.Active.players[playerNumber - 1].wizard.HatSelectDelay(0.2f));
+                            StartCoroutine(IngameMatch.GetPlayer(playerNumber).wizard.HatSelectDelay(0.2f));
                         }
                         return true;
                     case InputEnums.InputAction.Left:
@@ -179,7 +178,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                     // does not matter because the action already says which way.
                     if (axisMovement > Manager<InputHandler>.Instance.axisDeadZone || axisMovement < -Manager<InputHandler>.Instance.axisDeadZone)
                     {
-                        if (IngameMatch.Active.players[playerNumber - 1].wizard.selectReady)
+                        if (IngameMatch.GetPlayer(playerNumber).wizard.selectReady)
                         {
                             if (selectedCat[playerNumber] < 2)
                             {
@@ -191,7 +190,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                             }
 
                             Manager<SelectionArrowManager>.Instance.GetComponent<PhotonView>().RPC("ChangeSelection", PhotonTargets.All, playerNumber, selectedCat[playerNumber]);
-                            StartCoroutine(IngameMatch.Active.players[playerNumber - 1].wizard.HatSelectDelay(0.2f));
+                            StartCoroutine(IngameMatch.GetPlayer(playerNumber).wizard.HatSelectDelay(0.2f));
                         }
                     }
 
@@ -199,7 +198,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                 case InputEnums.InputAction.Up:
                     if (axisMovement > Manager<InputHandler>.Instance.axisDeadZone || axisMovement < -Manager<InputHandler>.Instance.axisDeadZone)
                     {
-                        if (IngameMatch.Active.players[playerNumber - 1].wizard.selectReady)
+                        if (IngameMatch.GetPlayer(playerNumber).wizard.selectReady)
                         {
                             if (selectedCat[playerNumber] > 0)
                             {
@@ -211,7 +210,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                             }
 
                             Manager<SelectionArrowManager>.Instance.GetComponent<PhotonView>().RPC("ChangeSelection", PhotonTargets.All, playerNumber, selectedCat[playerNumber]);
-                            StartCoroutine(IngameMatch.Active.players[playerNumber - 1].wizard.HatSelectDelay(0.2f));
+                            StartCoroutine(IngameMatch.GetPlayer(playerNumber).wizard.HatSelectDelay(0.2f));
                         }
                     }
                     return true;
@@ -244,8 +243,8 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
 
     private void Select(int playerNumber)
     {
-        // Toggles ready for the owning player; when the leave prompt exists and is shown,
-        // confirming leaves the room instead.
+        // Toggles ready for the owning player; while the leave prompt is shown, confirming leaves
+        // the room instead.
         if (frameSkipper <= 0)
         {
             GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
@@ -253,15 +252,9 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
             {
                 if (temp.GetComponent<PhotonView>().isMine)
                 {
-                    if (sm.wannaLeaveUI != null)
+                    if (sm.wannaLeaveUI != null && sm.wannaLeaveUI.GetActive())
                     {
-
-                        if (sm.wannaLeaveUI.GetActive())
-                        {
-                            PhotonNetwork.LeaveRoom();
-                        }
-
-
+                        PhotonNetwork.LeaveRoom();
                     }
                     else
                     {

@@ -119,7 +119,9 @@ public static class InputScript
             var healthBar = (Image)wizard.Get("healthBar");
             Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
                 + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + ", dust " + wizard.Dust
-                + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe);
+                + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe
+                + ", spells " + string.Join(" ", wizard.activeAbilities.Take(wizard.AbilitySlotCount).Select(a => a != null ? a.Item.ItemName.Replace(" ", "") : "-"))
+                + ", deck " + wizard.Deck.Count);
         }
         foreach (CrystalHelper crystal in UnityEngine.Object.FindObjectsOfType<CrystalHelper>())
         {

@@ -409,7 +409,8 @@ public static partial class GameScene
         Engine.Prefab(magicTrail);
 
         wizard.animator = animator;
-        wizard.Set("initialAbilities", new[] { StartSpellItem });
+        // None: empty slots get the start spell when the shop ends, and the spells bought stay.
+        wizard.Set("initialAbilities", new Item[0]);
         wizard.Set("targettingLine", targettingLine).Set("positionMarkerPrefab", positionMarker.gameObject)
             .Set("powerMarkerPrefab", powerMarker).Set("chargeMarker", powerMarker);
         wizard.Set("healthBar", healthBar).Set("pushBar", pushBar);

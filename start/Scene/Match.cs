@@ -149,6 +149,9 @@ public static partial class GameScene
             Selection.markerMaterials[i] = Paint(PlayerColors[i]);
             Selection.wizardMaterials[i] = Paint(PlayerColors[i]);
         }
+        // The prompt that Back opens for a player who has not joined; confirming then leaves.
+        Selection.wannaLeaveUI = Label("LeaveRoomPrompt", selection.transform, "Leave the room? Accept to leave").gameObject;
+        Selection.wannaLeaveUI.SetActive(false);
         selection.AddComponent<WizardHatSelection>();
         // The button that the mode selection's next menu selects, and the entry that checks for
         // the mouse on it; WizardHatSelection comes first, so it takes the input.
