@@ -123,6 +123,12 @@ public static class InputScript
                 + ", spells " + string.Join(" ", wizard.activeAbilities.Take(wizard.AbilitySlotCount).Select(a => a != null ? a.Item.ItemName.Replace(" ", "") : "-"))
                 + ", deck " + wizard.Deck.Count);
         }
+        foreach (ShopUser user in UnityEngine.Object.FindObjectsOfType<ShopUser>())
+        {
+            Card card = user.selectedCard;
+            Console.WriteLine(user.name + ": marker on " + (card != null && card.Item != null ? card.Item.ItemName + " (cost " + card.Item.Cost + ")" : "nothing")
+                + (user.IsReady ? ", ready" : ""));
+        }
         foreach (CrystalHelper crystal in UnityEngine.Object.FindObjectsOfType<CrystalHelper>())
         {
             Console.WriteLine(crystal.name + ": " + crystal.State);

@@ -13,9 +13,19 @@ static class Scene
         Engine.LoadScene("Test");
     }
 
+    private static StringWriter output;
+
+    // What the game printed since it started.
+    public static string Output
+    {
+        get { return output.ToString(); }
+    }
+
     // Starts the game as the start does, then runs the input script.
     public static void Start(string script)
     {
+        output = new StringWriter();
+        Console.SetOut(output);
         Host.Boot(Path.GetTempFileName());
         Run(script);
     }
@@ -32,4 +42,21 @@ static class Scene
 
     // Play local from the main menu, then players 0 and 1 join.
     public const string TwoPlayersJoin = "wait 1\ntap 0 Accept\nwait 0.5\ntap 0 HandlePlayer\nwait 0.3\ntap 1 HandlePlayer\nwait 0.3\n";
+
+    // Player one takes the mode shown and goes on to the hats; both ready, and the shop opens.
+    public const string ToShop = TwoPlayersJoin + "tap 0 Accept\nwait 3\ntap 0 Accept\nwait 0.3\ntap 1 Accept\nwait 2\n";
+
+    // Both hold Accept until ready, and the battle starts; the mouse rests on player one's spawn,
+    // so that it stands still.
+    public const string ToBattle = ToShop + "mouse 792 705\ndown 0 Accept\ndown 1 Accept\nwait 3\nup 0 Accept\nup 1 Accept\nwait 0.5\n";
+
+    // Player two faces player one and casts the spell in its second slot.
+    public const string BlueCasts = "axis 1 LeftStickX -1\nwait 0.1\naxis 1 LeftStickX 0\nwait 0.3\ndown 1 Ability2\nwait 0.6\nup 1 Ability2\nwait 1.5\n";
+
+    // A kill as a spell makes it: the killer becomes the last damager, then the damage lands.
+    public static void Kill(Wizard victim, Wizard killer)
+    {
+        victim.LastDamagerWizard = killer;
+        victim.pw.RPC("TakeDamage", PhotonTargets.All, 1000f);
+    }
 }
