@@ -398,9 +398,8 @@ public class Enemy : MonoBehaviour, IHealth
 
         
 
-        // The new point is compared with the distance to Move, which is a direction and not a
-        // position, so whether the target changes depends on that value.
-        if (Vector3.Distance(newPos, transform.position) < Vector3.Distance(Move, transform.position))
+        // The enemy switches to the new point only when it is nearer than its current target.
+        if (Vector3.Distance(newPos, transform.position) < Vector3.Distance(rotateTowardsTarget, transform.position))
         {
             rotateTowardsTarget = newPos;
         }

@@ -1213,9 +1213,11 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 	/// </summary>
 	public void SetIngameMenu(int joystickNumber, GameObject thisObject) {
 			if( ingameMenu.GetActive() == true && ingameMenuReady == true) {
+				// Looked up before the menu is hidden, as inactive children are not found.
+				GameObject previousSelection = ingameMenu.GetComponentInChildren<UIMenuObject>().PreviousSelection;
 				ingameMenu.SetActive( false );
 				Manager<InputHandler>.Instance.MenuInputHandler = false;
-				Manager<InputHandler>.Instance.SwitchSelectionClick( ingameMenu.GetComponentInChildren<UIMenuObject>().PreviousSelection, joystickNumber );
+				Manager<InputHandler>.Instance.SwitchSelectionClick( previousSelection, joystickNumber );
 			} else {
 				// Saved so BackToModeSelection can close the menu for the controller that opened
 				// it.

@@ -785,7 +785,8 @@ public class Projectile : AbilityResult
         gameObject.transform.position = thisPos;
         gameObject.transform.rotation = thisRot;
         
-        InitEvent.Invoke(this, new EventArgs());
+        // An enemy's spell has no Ability listening, as a wizard's has.
+        InitEvent?.Invoke(this, new EventArgs());
 
         if (gameObject.tag == "3SplitNoColli")
         {

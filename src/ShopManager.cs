@@ -77,10 +77,11 @@ public class ShopManager : Manager<ShopManager>
                     // Only the master sends ExitShop, so the exit runs once on every client.
                     this.GetComponent<PhotonView>().RPC("ExitShop", PhotonTargets.All);
                 }
+                // holdReady stays set until Ready is released, so a hold that readied a player for
+                // the shop does not ready it for the pick phase too.
                 foreach (var player in users)
                 {
                     player.IsReady = false;
-                    player.holdReady = false;
                     player.holdingReady = false;
                 }
 

@@ -54,8 +54,10 @@ public class TutorialSpawnManager : Manager<TutorialSpawnManager>
     public void StopSpawning()
     {
         spawn = false;
-        // Throws if no enemy has spawned yet. Destroy removes the enemy only locally, not the
-        // networked copies.
-        Destroy(spawnedVoidling.gameObject);
+        // Destroy removes the enemy only locally, not the networked copies.
+        if (spawnedVoidling != null)
+        {
+            Destroy(spawnedVoidling.gameObject);
+        }
     }
 }

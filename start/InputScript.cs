@@ -123,6 +123,17 @@ public static class InputScript
                 + ", spells " + string.Join(" ", wizard.activeAbilities.Take(wizard.AbilitySlotCount).Select(a => a != null ? a.Item.ItemName.Replace(" ", "") : "-"))
                 + ", deck " + wizard.Deck.Count);
         }
+        foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
+        {
+            Vector3 at = enemy.transform.position;
+            Console.WriteLine("Enemy " + enemy.name + " at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+                + (enemy.Dead ? ", dead" : ", health " + enemy.Health));
+        }
+        ZapSafeZone[] zones = UnityEngine.Object.FindObjectsOfType<ZapSafeZone>();
+        if (zones.Length > 0)
+        {
+            Console.WriteLine("Safe zones: " + zones.Length);
+        }
         foreach (ShopUser user in UnityEngine.Object.FindObjectsOfType<ShopUser>())
         {
             Card card = user.selectedCard;

@@ -288,10 +288,10 @@ public static partial class GameScene
         var helpBoxes = (List<GameObject>)Tutorial.Get("HelpBoxes");
         string[] help =
         {
+            "Welcome, wizard! Pick your hat, then press A or Enter when you are ready.",
             "Buy spells with your dust: move onto a card and press A or Enter.",
             "Bind your spells: press the spell button you want for the chosen card.",
-            "Move with the stick or the mouse. Hold a spell button to charge, release to cast.",
-            "A void creature! Practise your spells on it."
+            "Move with the stick or the mouse, hold a spell button to charge and release to cast: practise on the void creature!"
         };
         Transform canvas = Node<Canvas>("TutorialCanvas").transform;
         for (int i = 0; i < help.Length; i++)

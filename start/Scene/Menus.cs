@@ -268,7 +268,9 @@ public static partial class GameScene
 
         UIMenuObject tutorial = Entry("Tutorial", menu, "Tutorial");
         tutorial.Set("previousMenu", mainMenu);
+        // The tutorial starts on its first help box; the shop, the pick and the battle show the next.
         OnClick(tutorial, () => Manager<TutorialManager>.Instance.SetTutorialBool());
+        OnClick(tutorial, () => Manager<TutorialManager>.Instance.InvokeTutorial());
         OnClick(tutorial, tutorial.Select);
 
         GameObject roomObject = Node("Room", menu);
