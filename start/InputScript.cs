@@ -132,7 +132,8 @@ public static class InputScript
         ZapSafeZone[] zones = UnityEngine.Object.FindObjectsOfType<ZapSafeZone>();
         if (zones.Length > 0)
         {
-            Console.WriteLine("Safe zones: " + zones.Length);
+            Console.WriteLine("Safe zones: " + zones.Length + string.Concat(zones.Where(z => z.currentHealth < z.startHealth)
+                .Select(z => ", " + z.name + " health " + z.currentHealth.ToString("0", CultureInfo.InvariantCulture))));
         }
         foreach (ShopUser user in UnityEngine.Object.FindObjectsOfType<ShopUser>())
         {

@@ -44,7 +44,9 @@ static class Scene
     public const string TwoPlayersJoin = "wait 1\ntap 0 Accept\nwait 0.5\ntap 0 HandlePlayer\nwait 0.3\ntap 1 HandlePlayer\nwait 0.3\n";
 
     // Player one takes the mode shown and goes on to the hats; both ready, and the shop opens.
-    public const string ToShop = TwoPlayersJoin + "tap 0 Accept\nwait 3\ntap 0 Accept\nwait 0.3\ntap 1 Accept\nwait 2\n";
+    public const string ToShop = TwoPlayersJoin + ShowingModeToShop;
+
+    public const string ShowingModeToShop = "tap 0 Accept\nwait 3\ntap 0 Accept\nwait 0.3\ntap 1 Accept\nwait 2\n";
 
     // Both hold Accept until ready, and the battle starts; the mouse rests on player one's spawn,
     // so that it stands still.
@@ -54,9 +56,14 @@ static class Scene
     public const string BlueCasts = "axis 1 LeftStickX -1\nwait 0.1\naxis 1 LeftStickX 0\nwait 0.3\ndown 1 Ability2\nwait 0.6\nup 1 Ability2\nwait 1.5\n";
 
     // A kill as a spell makes it: the killer becomes the last damager, then the damage lands.
-    public static void Kill(Wizard victim, Wizard killer)
+    public static void Kill(IHealth victim, Wizard killer)
     {
         victim.LastDamagerWizard = killer;
-        victim.pw.RPC("TakeDamage", PhotonTargets.All, 1000f);
+        ((Component)victim).GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.All, 1000f);
+    }
+
+    public static int Count(string text)
+    {
+        return (Output.Length - Output.Replace(text, "").Length) / text.Length;
     }
 }
