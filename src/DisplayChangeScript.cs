@@ -115,9 +115,8 @@ public class DisplayChangeScript : MonoBehaviour
 	public void Apply()
 	{
 		MonoBehaviour.print("Applying " + displays.IndexOf(selectedDisplay));
-		// The current index is passed as the default. With no saved value the comparison is equal,
-		// so nothing is written and no warning appears.
-		if (PlayerPrefs.GetInt("UnitySelectMonitor", displays.IndexOf(selectedDisplay)) != displays.IndexOf(selectedDisplay))
+		// With no saved value the game is on the first monitor, so only another choice is written.
+		if (PlayerPrefs.GetInt("UnitySelectMonitor", 0) != displays.IndexOf(selectedDisplay))
 		{
 			PlayerPrefs.SetInt("UnitySelectMonitor", displays.IndexOf(selectedDisplay));
 			StartCoroutine(WarningText(1.5f));

@@ -1218,7 +1218,9 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 				ingameMenu.SetActive( false );
 				Manager<InputHandler>.Instance.MenuInputHandler = false;
 				Manager<InputHandler>.Instance.SwitchSelectionClick( previousSelection, joystickNumber );
-			} else {
+			} else if( ingameMenu.GetActive() == false ) {
+				// A press while the menu is still opening is ignored, so the selection the menu
+				// returns to stays the opener's.
 				// Saved so BackToModeSelection can close the menu for the controller that opened
 				// it.
 				lastOpenerOfIngameMenuJoystickNumber = joystickNumber;

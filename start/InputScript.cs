@@ -145,6 +145,7 @@ public static class InputScript
         {
             Console.WriteLine(crystal.name + ": " + crystal.State);
         }
+        Console.WriteLine("Sound volume: " + AudioListener.volume.ToString("0.0", CultureInfo.InvariantCulture) + (AudioListener.pause ? ", paused" : ""));
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null))
         {
             Console.WriteLine("Sound: " + source.name + " plays " + source.clip.name);
@@ -156,6 +157,14 @@ public static class InputScript
         foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
         {
             Console.WriteLine(text.name + ": " + text.text);
+        }
+        foreach (Toggle toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
+        {
+            Console.WriteLine(toggle.name + " toggle: " + (toggle.isOn ? "on" : "off"));
+        }
+        foreach (Slider slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+        {
+            Console.WriteLine(slider.name + " slider: " + slider.value.ToString("0.0", CultureInfo.InvariantCulture));
         }
         Console.WriteLine("--------------");
     }

@@ -22,11 +22,11 @@ static class Scene
     }
 
     // Starts the game as the start does, then runs the input script.
-    public static void Start(string script)
+    public static void Start(string script, string playerPrefsFile = null)
     {
         output = new StringWriter();
         Console.SetOut(output);
-        Host.Boot(Path.GetTempFileName());
+        Host.Boot(playerPrefsFile ?? Path.GetTempFileName());
         Run(script);
     }
 

@@ -129,6 +129,12 @@ public static partial class GameScene
         UIMenuObject quit = Entry("QuitGame", menu, "Quit");
         OnClick(quit, Match.QuitGame);
         Column(modeSelection, mainMenu, quit);
+        // Back To Main Menu returns from the selected entry to the main menu; Back itself closes
+        // the menu, as the in-game menu button does.
+        foreach (UIMenuObject entry in new[] { modeSelection, mainMenu, quit })
+        {
+            entry.Set("previousMenu", MenuHandler.mainMenu).Set("ReturnAction", null);
+        }
         ingameMenu.SetActive(false);
         Match.IngameMenu = ingameMenu;
     }
