@@ -72,6 +72,14 @@ public class Launcher : PhotonManager<Launcher>
         }
     }
 
+    /// <summary>
+    /// A room starts open; OpenCloseRoomUIObject switches its "inviteOnly".
+    /// </summary>
+    void OnCreatedRoom()
+    {
+        PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "inviteOnly", 0 } });
+    }
+
     void OnJoinedRoom()
     {
         connecting = false;

@@ -98,6 +98,7 @@ public static class PhotonNetwork
         }
         online = true;
         player.ID = 1;
+        Console.WriteLine("Photon: connected" + (AuthValues == null ? "" : ", authenticated by " + AuthValues.AuthType + " with " + AuthValues.AuthGetParameters));
         Callback("OnConnectedToPhoton");
         Callback("OnConnectedToMaster");
         return true;
