@@ -224,6 +224,8 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 	protected override void Awake(){
         base.Awake();
         active = this;
+        // The player count chosen in the player selection menu, when there is one.
+        playerCount = PlayerPrefs.GetInt("PlayerAmount", playerCount);
 	}
 
 	void Start () {

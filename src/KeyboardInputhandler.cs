@@ -63,7 +63,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
         selectReady = Manager<InputHandler>.Instance.selectReady;
 
         // Every non-null entry runs the key checks, but actions always go to the first entry's
-        // IInputSelection.
+        // IInputSelection, as player one's.
         foreach (GameObject selectedObj in currentlySelected)
         {
 
@@ -87,16 +87,16 @@ public class KeyboardInputhandler : Manager<InputHandler>
                             // false.
                             if (Input.GetKeyDown(localkey))
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 0, ButtonState.Down);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Down);
                             }
                             else if (Input.GetKeyUp(localkey) && enterCheck)
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 0, ButtonState.Released);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Released);
                                 StartCoroutine(DelayEnter(0.2f));
                             }
                             else if (Input.GetKey(localkey))
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 0, ButtonState.Hold);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Hold);
                             }
                         }
 
@@ -116,16 +116,16 @@ public class KeyboardInputhandler : Manager<InputHandler>
                         {
                             if (Input.GetKeyDown(localkey))
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 0, ButtonState.Down);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Down);
                             }
                             else if (Input.GetKeyUp(localkey) && enterCheck)
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 0, ButtonState.Released);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Released);
                                 StartCoroutine(DelayEnter(0.2f));
                             }
                             else if (Input.GetKey(localkey))
                             {
-                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 0, ButtonState.Hold);
+                                currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Hold);
                             }
                         }
                         if (currentlySelected[0].GetComponent<Image>())

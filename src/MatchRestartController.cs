@@ -26,6 +26,7 @@ public class MatchRestartController : InputController
 
                 if (!match.MatchDone && timesPressed >= 2)
                 {
+                    match.MatchStart();
                 }
                 if (!match.MatchDone && timesPressed == 1)
                 {
@@ -36,7 +37,8 @@ public class MatchRestartController : InputController
                 StartCoroutine(DelayCoroutine(1f));
             }
         }
-        else
+        // Every pad's button comes here, so only a release starts the timer, not another pad at rest.
+        else if (inputReleased)
         {
             timerStarted = true;
         }

@@ -82,9 +82,9 @@ public class UserInputHandler : MonoBehaviour {
 		
 		Wizard wiz = null;
 		
-		if (IngameMatch.GetPlayer(i)) 
+		if (IngameMatch.GetPlayer(pNum)) 
 		{
-			wiz = IngameMatch.GetPlayer(i).wizard;
+			wiz = IngameMatch.GetPlayer(pNum).wizard;
 		}
 		
 		if (wiz != null) 

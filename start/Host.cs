@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// What the player and the project settings give the game before its scene loads: the layers,
-/// the Rewired players, the screens, displays and quality levels, and the scene in the build.
+/// the Rewired players, the screens, displays and quality levels, and the scenes in the build.
 /// </summary>
 public static class Host
 {
     public const string MainScene = "Main";
+    public const string OlderMenusScene = "OlderMenus";
+    public const string TestLevelScene = "TestLevel";
 
-    public static void Boot(string playerPrefsFile = "playerprefs.txt")
+    public static void Boot(string playerPrefsFile = "playerprefs.txt", string firstScene = MainScene)
     {
         Engine.Reset();
         PlayerPrefs.FilePath = playerPrefsFile;
@@ -36,8 +38,22 @@ public static class Host
         QualitySettings.names = new[] { "Low", "Medium", "High", "Ultra" };
         QualitySettings.SetQualityLevel(2, false);
 
-        Engine.Scenes.Add(MainScene);
-        Engine.SceneBuilder = name => GameScene.Build();
-        Engine.LoadScene(MainScene);
+        Engine.Scenes.AddRange(new[] { MainScene, OlderMenusScene, TestLevelScene });
+        Engine.SceneBuilder = name =>
+        {
+            if (name == OlderMenusScene)
+            {
+                GameScene.BuildOlderMenus();
+            }
+            else if (name == TestLevelScene)
+            {
+                GameScene.BuildTestLevel();
+            }
+            else
+            {
+                GameScene.Build();
+            }
+        };
+        Engine.LoadScene(firstScene);
     }
 }

@@ -118,6 +118,7 @@ public static class InputScript
             Vector3 at = wizard.transform.position;
             var healthBar = (Image)wizard.Get("healthBar");
             Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+                + " facing " + Mathf.RoundToInt(wizard.transform.eulerAngles.y)
                 + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + ", dust " + wizard.Dust
                 + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe
                 + ", spells " + string.Join(" ", wizard.activeAbilities.Take(wizard.AbilitySlotCount).Select(a => a != null ? a.Item.ItemName.Replace(" ", "") : "-"))
@@ -139,7 +140,7 @@ public static class InputScript
         {
             Card card = user.selectedCard;
             Console.WriteLine(user.name + ": marker on " + (card != null && card.Item != null ? card.Item.ItemName + " (cost " + card.Item.Cost + ")" : "nothing")
-                + (user.IsReady ? ", ready" : ""));
+                + ", cursor " + user.Get("selectX") + "," + user.Get("selectY") + (user.IsReady ? ", ready" : ""));
         }
         foreach (CrystalHelper crystal in UnityEngine.Object.FindObjectsOfType<CrystalHelper>())
         {

@@ -22,11 +22,11 @@ static class Scene
     }
 
     // Starts the game as the start does, then runs the input script.
-    public static void Start(string script, string playerPrefsFile = null)
+    public static void Start(string script, string playerPrefsFile = null, string scene = Host.MainScene)
     {
         output = new StringWriter();
         Console.SetOut(output);
-        Host.Boot(playerPrefsFile ?? Path.GetTempFileName());
+        Host.Boot(playerPrefsFile ?? Path.GetTempFileName(), scene);
         Run(script);
     }
 

@@ -63,6 +63,8 @@ namespace UnityEngine
             Input.Reset();
             Random.InitState(12345);
             Physics.Reset();
+            AudioListener.volume = 1;
+            AudioListener.pause = false;
             PhotonNetwork.Reset();
             Steamworks.SteamHost.Callbacks.Clear();
         }
