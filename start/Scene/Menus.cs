@@ -108,29 +108,21 @@ public static partial class GameScene
     /// </summary>
     private static UIMenuObject Entry(string name, Transform menu, string label)
     {
-        GameObject go = Node(name, menu);
-        Image image = go.AddComponent<Image>();
-        Button button = go.AddComponent<Button>();
-        button.targetGraphic = image;
-        UIMenuObject entry = go.AddComponent<UIMenuObject>();
-        Label("Label", go.transform, label);
-        entry.Set("SelectAction", go);
-        entry.Set("ReturnAction", go);
-        entry.currentMenu = menu.gameObject;
+        UIMenuObject entry = Entry<Button>(name, menu, label);
+        entry.GetComponent<Button>().targetGraphic = entry.gameObject.AddComponent<Image>();
         return entry;
     }
 
     /// <summary>
-    /// A menu entry that holds a toggle instead of a button.
+    /// A menu entry that holds a T, a button, toggle or slider.
     /// </summary>
-    private static UIMenuObject ToggleEntry(string name, Transform menu, string label)
+    private static UIMenuObject Entry<T>(string name, Transform menu, string label) where T : Selectable
     {
         GameObject go = Node(name, menu);
-        go.AddComponent<Toggle>();
+        go.AddComponent<T>();
         UIMenuObject entry = go.AddComponent<UIMenuObject>();
         Label("Label", go.transform, label);
-        entry.Set("SelectAction", go);
-        entry.Set("ReturnAction", go);
+        entry.Set("SelectAction", go).Set("ReturnAction", go);
         entry.currentMenu = menu.gameObject;
         return entry;
     }
@@ -187,7 +179,7 @@ public static partial class GameScene
         Transform menu = options.transform;
         var entries = new List<UIMenuObject>();
 
-        UIMenuObject fullScreen = ToggleEntry("FullScreen", menu, "Full Screen");
+        UIMenuObject fullScreen = Entry<Toggle>("FullScreen", menu, "Full Screen");
         UIMenuObject resolution = Entry("Resolution", menu, "");
         resolution.enableLeftRightMovement = true;
         ResolutionChangeScript resolutionChange = resolution.gameObject.AddComponent<ResolutionChangeScript>();
@@ -213,23 +205,19 @@ public static partial class GameScene
         quality.gameObject.AddComponent<QualityChangeScript>().Set("text", quality.GetComponentInChildren<Text>());
         entries.Add(quality);
 
-        GameObject volumeObject = Node("Volume", menu);
-        Slider slider = volumeObject.AddComponent<Slider>();
-        slider.value = 1;
-        UIMenuObject volume = volumeObject.AddComponent<UIMenuObject>();
+        UIMenuObject volume = Entry<Slider>("Volume", menu, "Volume");
         volume.enableLeftRightMovement = true;
-        volume.currentMenu = options;
-        volume.Set("ReturnAction", volumeObject);
-        Label("Label", volumeObject.transform, "Volume");
-        VolumeChangerScript volumeChanger = volumeObject.AddComponent<VolumeChangerScript>();
+        Slider slider = volume.GetComponent<Slider>();
+        slider.value = 1;
+        VolumeChangerScript volumeChanger = volume.gameObject.AddComponent<VolumeChangerScript>();
         slider.onValueChanged.AddListener(volumeChanger.VolumeSliderChanged);
         entries.Add(volume);
 
-        UIMenuObject rumble = ToggleEntry("Rumble", menu, "Rumble");
+        UIMenuObject rumble = Entry<Toggle>("Rumble", menu, "Rumble");
         rumble.gameObject.AddComponent<RumbleSettings>();
         entries.Add(rumble);
 
-        UIMenuObject mouse = ToggleEntry("Mouse", menu, "Player One Uses Mouse");
+        UIMenuObject mouse = Entry<Toggle>("Mouse", menu, "Player One Uses Mouse");
         Input.playerOneMouseToggle = mouse.GetComponent<Toggle>();
         entries.Add(mouse);
 
