@@ -17,14 +17,7 @@ public static partial class GameScene
     /// </summary>
     private static void BuildMatch()
     {
-        GameObject matchObject = Node("IngameMatch");
-        matchObject.AddComponent<PhotonView>().viewID = 1;
-        Match = matchObject.AddComponent<IngameMatch>();
-        Match.Set("menuHandler", MenuHandler);
-        Match.Set("gameMode", GameMode.WizardRumble);
-        Match.gameModeSettings.AddRange(ModeSettings);
-        Match.Set("currentGameModeSettings", ModeSettings.Find(s => s.GameMode == GameMode.WizardRumble));
-        Match.Set("startSpell", StartSpellItem);
+        GameObject matchObject = NewMatch();
         ((List<Item>)Match.Get("allAvailableItems")).AddRange(Items);
         ((List<Item>)Match.Get("tutorialItems")).AddRange(TutorialItems);
         Match.playerMaterials = new Material[4];
@@ -43,8 +36,6 @@ public static partial class GameScene
         Match.normalCameraPosition = Node("NormalCameraPosition", matchObject.transform);
         Match.HudPositions = Node<HudPositions>("HudPositions", matchObject.transform);
         Match.Set("localPlayerBar", Node("LocalPlayerBar", matchObject.transform));
-        Match.Music = Node<AudioSource>("Music", matchObject.transform);
-        Match.Ambient = Node<AudioSource>("Ambient", matchObject.transform);
         Match.inGameMusic = new AudioClip { name = "InGameMusic" };
         Match.inGameAmbient = new AudioClip { name = "InGameAmbient" };
         Match.menuMusic = new AudioClip { name = "ShopMusic" };
@@ -97,6 +88,24 @@ public static partial class GameScene
         cards.cardCamera = cardCamera;
         cards.cameraScrips.Add(cardCamera);
         cards.Set("_throwAwayTexture", new RenderTexture(256, 256, 16) { name = "ThrowAway" });
+    }
+
+    /// <summary>
+    /// The match, in Wizard Rumble until a mode is picked, with its music and ambient sources.
+    /// </summary>
+    private static GameObject NewMatch()
+    {
+        GameObject matchObject = Node("IngameMatch");
+        matchObject.AddComponent<PhotonView>().viewID = 1;
+        Match = matchObject.AddComponent<IngameMatch>();
+        Match.Set("menuHandler", MenuHandler);
+        Match.Set("gameMode", GameMode.WizardRumble);
+        Match.gameModeSettings.AddRange(ModeSettings);
+        Match.Set("currentGameModeSettings", ModeSettings.Find(s => s.GameMode == GameMode.WizardRumble));
+        Match.Set("startSpell", StartSpellItem);
+        Match.Music = Node<AudioSource>("Music", matchObject.transform);
+        Match.Ambient = Node<AudioSource>("Ambient", matchObject.transform);
+        return matchObject;
     }
 
     /// <summary>

@@ -23,10 +23,7 @@ public static partial class GameScene
     /// </summary>
     private static void BuildMenus()
     {
-        Camera camera = Node<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 16, -12);
-        camera.transform.rotation = Quaternion.Euler(55, 0, 0);
+        Camera camera = MainCamera();
         camera.gameObject.AddComponent<Animator>();
         camera.gameObject.AddComponent<CameraController>();
         Node<AudioSource>("CameraAudio", camera.transform);
@@ -67,6 +64,18 @@ public static partial class GameScene
         Launcher launcher = Node<Launcher>("Launcher");
         launcher.discordController = Node<DiscordController>("Discord", launcher.transform);
         launcher.discordController.Set("steamScript", steam);
+    }
+
+    /// <summary>
+    /// The camera over the arena, looking down on it from the south.
+    /// </summary>
+    private static Camera MainCamera()
+    {
+        Camera camera = Node<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 16, -12);
+        camera.transform.rotation = Quaternion.Euler(55, 0, 0);
+        return camera;
     }
 
     private static void BuildInput()

@@ -137,11 +137,7 @@ public static partial class GameScene
     public static void BuildTestLevel()
     {
         BuildAssets();
-        Camera camera = Node<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 16, -12);
-        camera.transform.rotation = Quaternion.Euler(55, 0, 0);
-        Node<AudioSource>("Music", camera.transform);
+        Node<AudioSource>("Music", MainCamera().transform);
         GameObject ground = Node<BoxCollider>("Ground").gameObject;
         ground.GetComponent<BoxCollider>().size = new Vector3(60, 1, 60);
         ground.transform.position = new Vector3(0, -0.5f, 0);
@@ -154,15 +150,7 @@ public static partial class GameScene
         Node<PhotonView>("WinHandler").gameObject.AddComponent<WinHandler>();
         BuildCrystals();
 
-        GameObject matchObject = Node("IngameMatch");
-        matchObject.AddComponent<PhotonView>().viewID = 1;
-        Match = matchObject.AddComponent<IngameMatch>();
-        Match.Set("menuHandler", MenuHandler);
-        Match.gameModeSettings.AddRange(ModeSettings);
-        Match.Set("currentGameModeSettings", ModeSettings.Find(s => s.GameMode == GameMode.WizardRumble));
-        Match.Set("startSpell", StartSpellItem);
-        Match.Music = Node<AudioSource>("Music", matchObject.transform);
-        Match.Ambient = Node<AudioSource>("Ambient", matchObject.transform);
+        GameObject matchObject = NewMatch();
         for (int i = 0; i < 4; i++)
         {
             GameObject spawn = Node("SpawnPos" + (i + 1), matchObject.transform);
