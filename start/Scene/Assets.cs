@@ -315,24 +315,10 @@ public static partial class GameScene
         // One hat and one beard show at a time; the hat selection swaps them.
         Transform hatParent = Node("Hats", model.transform).transform;
         hatParent.localPosition = new Vector3(0, 2, 0);
-        var hats = new List<GameObject>();
-        foreach (string hat in new[] { "PointyHat", "FloppyHat", "Crown" })
-        {
-            MeshRenderer renderer = Node<MeshRenderer>(hat, hatParent);
-            renderer.sharedMaterial = Paint(Color.gray);
-            renderer.gameObject.SetActive(hats.Count == 0);
-            hats.Add(renderer.gameObject);
-        }
+        List<GameObject> hats = Wearables(hatParent, Color.gray, "PointyHat", "FloppyHat", "Crown");
         Transform beardParent = Node("Beards", model.transform).transform;
         beardParent.localPosition = new Vector3(0, 1.5f, 0.2f);
-        var beards = new List<GameObject>();
-        foreach (string beard in new[] { "LongBeard", "ShortBeard", "Moustache" })
-        {
-            MeshRenderer renderer = Node<MeshRenderer>(beard, beardParent);
-            renderer.sharedMaterial = Paint(Color.white);
-            renderer.gameObject.SetActive(beards.Count == 0);
-            beards.Add(renderer.gameObject);
-        }
+        List<GameObject> beards = Wearables(beardParent, Color.white, "LongBeard", "ShortBeard", "Moustache");
 
         // Aiming: the line for Power spells, the markers at the charge's end.
         GameObject line = Node("TargettingLine", root.transform);
@@ -442,6 +428,22 @@ public static partial class GameScene
         // A slot for each spell, so that the first shop can bind into them.
         wizard.activeAbilities.AddRange(new Ability[4]);
         return Resource(root);
+    }
+
+    /// <summary>
+    /// Hats or beards under their parent, the first one worn.
+    /// </summary>
+    private static List<GameObject> Wearables(Transform parent, Color color, params string[] names)
+    {
+        var wearables = new List<GameObject>();
+        foreach (string name in names)
+        {
+            MeshRenderer renderer = Node<MeshRenderer>(name, parent);
+            renderer.sharedMaterial = Paint(color);
+            renderer.gameObject.SetActive(wearables.Count == 0);
+            wearables.Add(renderer.gameObject);
+        }
+        return wearables;
     }
 
     private static PlayerPun BuildPlayerPun()
