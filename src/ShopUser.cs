@@ -464,9 +464,18 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
                     {
                         if (selectedCard.Item.Cost <= player.Dust)
                         {
-                                // A deck holds at most 7 items. Buying at 7 only announces that
-                                // the deck is full.
-                                if (player.Deck.Count < 7)
+                                // A deck holds at most 7 items, counting those already drawn
+                                // into the hand's meshes. Buying at 7 only announces that the
+                                // deck is full.
+                                int drawnCards = 0;
+                                foreach (SkinnedMeshRenderer mesh in hand.CardMeshs)
+                                {
+                                    if (mesh.gameObject.GetActive())
+                                    {
+                                        drawnCards++;
+                                    }
+                                }
+                                if (player.Deck.Count + drawnCards < 7)
                                 {
                                     Item boughtItem = selectedCard.Item;
                                     // The ownership check covers only AddToDeck and the shop

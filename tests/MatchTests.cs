@@ -129,14 +129,15 @@ public class MatchTests
         Assert.Equal(1, red.Dust);
         Assert.Null(red.activeAbilities[0]);
 
+        // Each buy is drawn from the deck into the hand at once; the eighth finds the deck full.
         red.Dust = 99;
-        for (int i = 0; i < 7; i++)
+        int cost = GameScene.ShopUsers[0].selectedCard.Item.Cost;
+        for (int i = 0; i < 8; i++)
         {
-            red.Deck.Add(GameScene.Items[0]);
+            Scene.Run("tap 0 Accept\nwait 0.5");
         }
-        Scene.Run("tap 0 Accept\nwait 0.3");
-        Assert.Equal(99, red.Dust);
-        Assert.Contains("Announcement: Deck is full, cannot buy more spells", Scene.Output);
+        Assert.Equal(99 - 7 * cost, red.Dust);
+        Assert.Equal(1, Scene.Count("Announcement: Deck is full, cannot buy more spells"));
     }
 
     [Fact]
