@@ -1242,12 +1242,16 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     public void BackToMainMenu()
     {
         Debug.LogError("back to main?");
-        if (Manager<InputHandler>.Instance.currentlySelected[0] != null)
+        // The menu's entry sits in the slot of the player who opened the menu.
+        int opener = lastOpenerOfIngameMenuJoystickNumber - 1;
+        if (Manager<InputHandler>.Instance.currentlySelected[opener] != null)
         {
-            if (Manager<InputHandler>.Instance.currentlySelected[0].GetComponent<UIMenuObject>() != null)
+            if (Manager<InputHandler>.Instance.currentlySelected[opener].GetComponent<UIMenuObject>() != null)
             {
-                UIMenuObject uimo = Manager<InputHandler>.Instance.currentlySelected[0].GetComponent<UIMenuObject>();
-                uimo.Return();
+                // The match is stopped and reset as a return to mode selection leaves it, then
+                // the mode selection returns to the main menu.
+                BackToModeSelection();
+                Manager<MenuHandlerPlaceholder>.Instance.gameModeSelection.GetComponent<UIMenuParent>().objectsToEnable[0].GetComponent<UIMenuObject>().Return();
             } else
             {
                 Debug.LogError("Not UIMenuobject selected when returning to main menu");

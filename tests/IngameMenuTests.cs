@@ -14,11 +14,15 @@ public class IngameMenuTests
         Assert.False(GameScene.Match.IngameMenu.activeSelf);
         Assert.Same(Scene.Player(2).wizard.gameObject, GameScene.Input.currentlySelected[1]);
 
-        Scene.Run("tap 0 IngameMenu\nwait 0.3\ntap 0 DPAdDown\nwait 0.3\ntap 0 Accept\nwait 0.5");
+        // Player two takes Back To Main Menu; the match stops, and a second game plays as the first.
+        Scene.Run("tap 1 IngameMenu\nwait 0.3\ntap 1 DPAdDown\nwait 0.3\ntap 1 Accept\nwait 3");
         Assert.True(GameScene.MenuHandler.mainMenu.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Wizard>());
+        Assert.DoesNotContain("draw", Scene.Output);
 
-        Scene.Run("tap 0 DPAdDown\nwait 0.3");
-        Assert.Equal("PlayOnline", GameScene.Input.currentlySelected[0].name);
+        Scene.Run(Scene.TwoPlayersJoin + "wait 3");
+        Assert.False(GameScene.Shop.gameObject.activeSelf);
+        Scene.Run(Scene.ShowingModeToShop);
+        Assert.True(GameScene.Shop.gameObject.activeSelf);
     }
 }
