@@ -781,6 +781,8 @@ public class Projectile : AbilityResult
         Quaternion thisRot)
     {
         Start();
+        // A pooled projectile keeps the wizard who threw it last; an enemy's spell has no caster.
+        caster = null;
         
         gameObject.transform.position = thisPos;
         gameObject.transform.rotation = thisRot;

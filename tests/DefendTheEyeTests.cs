@@ -83,4 +83,19 @@ public class DefendTheEyeTests
 
         Assert.True(Vector3.Distance(red.transform.position, (Vector3)eyeball.Get("rotateTowardsTarget")) < 1);
     }
+
+    [Fact]
+    public void AnEnemysPooledSpellThatAWizardThrewBeforeCreditsNoWizard()
+    {
+        Scene.Start(Scene.ToBattle + "down 0 Ability1\nwait 0.6\nup 0 Ability1\nwait 4");
+        Wizard red = Scene.Player(1).wizard;
+        Wizard blue = Scene.Player(2).wizard;
+        Projectile thrown = Manager<PoolManager>.Instance.AbilityResultPool.OfType<Projectile>().Single(p => p.Caster == red);
+        Assert.False(thrown.gameObject.activeSelf);
+
+        PhotonNetwork.Instantiate(GameScene.EyeballPrefab.name, blue.transform.position + new Vector3(0, 0, -4), Quaternion.identity);
+        Scene.Run("wait 6");
+        Assert.True(((UnityEngine.UI.Image)blue.Get("healthBar")).fillAmount < 1);
+        Assert.Null(blue.LastDamagerWizard);
+    }
 }
