@@ -66,7 +66,8 @@ public class DisplayChangeScript : MonoBehaviour
 			Manager<SettingsEventHandler>.Instance.ApplySettings += Apply;
 		}
 
-		selectedDisplay = displays[0];
+		// The saved monitor is the one the game runs on.
+		selectedDisplay = displays[PlayerPrefs.GetInt("UnitySelectMonitor", 0)];
 		SelectedDisplay = selectedDisplay;
 
 	}

@@ -42,14 +42,20 @@ public class OptionsTests
     }
 
     [Fact]
-    public void ThePreferenceIsKeptForTheNextRun()
+    public void ThePreferencesAreKeptForTheNextRun()
     {
         string preferences = System.IO.Path.GetTempFileName();
-        string toRumble = ToOptions + Step("DPAdDown") + Step("DPAdDown") + Step("DPAdDown") + Step("DPAdDown") + Step("DPAdDown");
-        Scene.Start(toRumble + Step("Accept"), preferences);
+        string toDisplay = ToOptions + Step("DPAdDown") + Step("DPAdDown");
+        string downToRumble = Step("DPAdDown") + Step("DPAdDown") + Step("DPAdDown");
+        string apply = Step("DPAdDown") + Step("DPAdDown") + Step("Accept");
+        Scene.Start(toDisplay + Step("DPadRight") + downToRumble + Step("Accept") + apply, preferences);
 
-        Scene.Start(toRumble, preferences);
+        // The saved monitor shows, and an unchanged Apply keeps it without asking for a restart.
+        Scene.Start(toDisplay + downToRumble + apply, preferences);
 
         Assert.False(Object.FindObjectOfType<RumbleSettings>().GetComponent<Toggle>().isOn);
+        Assert.Equal("Display 1", ((Text)Object.FindObjectOfType<DisplayChangeScript>().Get("text")).text);
+        Assert.Equal(1, PlayerPrefs.GetInt("UnitySelectMonitor"));
+        Assert.DoesNotContain("Restart required", Scene.Output);
     }
 }
