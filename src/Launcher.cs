@@ -25,6 +25,13 @@ public class Launcher : PhotonManager<Launcher>
     public void Connect()
     {
         connecting = true;
+        // A join asked for while in a room leaves that room first, as Back from the mode selection
+        // does, once a match that plays has gone back to the mode selection.
+        if (PhotonNetwork.inRoom)
+        {
+            PunBehaviourManager<IngameMatch>.Instance.BackToModeSelectionCall();
+            Manager<MenuHandlerPlaceholder>.Instance.gameModeSelection.GetComponent<UIMenuParent>().objectsToEnable[0].GetComponent<UIMenuObject>().Return();
+        }
         if (PhotonNetwork.connected)
         {
             JoinRoom();
@@ -43,6 +50,8 @@ public class Launcher : PhotonManager<Launcher>
         }
         else
         {
+            // The room asked for is tried once; Play Online then makes or joins a room again.
+            joinRandomRoom = true;
             PhotonNetwork.JoinRoom(roomToJoin);
         }
     }
@@ -69,6 +78,8 @@ public class Launcher : PhotonManager<Launcher>
         {
             connecting = false;
             Manager<Announcer>.Instance.Announce("Could not join room " + roomToJoin + ": " + codeAndMsg[1]);
+            // The main menu stays disconnected, as after leaving a room, so that Play Local works.
+            PhotonNetwork.Disconnect();
         }
     }
 

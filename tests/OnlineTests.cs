@@ -38,6 +38,10 @@ public class OnlineTests
         Assert.True(room.disabled);
         Assert.False(room.gameObject.activeSelf);
         Assert.DoesNotContain("Room is closed", Scene.Output);
+
+        // Online after a local game, the switch shows again and closes the room.
+        Scene.Start("wait 1\ntap 0 Accept\nwait 0.5\ntap 0 HandlePlayer\nwait 0.3\ntap 0 Back\nwait 0.5\n" + PlayOnline + SwitchTheRoom);
+        Assert.Equal(1, PhotonNetwork.room.CustomProperties["inviteOnly"]);
     }
 
     [Fact]
@@ -55,6 +59,10 @@ public class OnlineTests
         Assert.Equal("76561197960265730", Launcher.Instance.roomToJoin);
         Assert.Contains("Announcement: Could not join room 76561197960265730", Scene.Output);
 
+        // Play Online, on which the invite left the selection, makes this player's room.
+        Scene.Run("tap 0 Accept\nwait 0.5");
+        Assert.Equal(SteamHost.SteamId.ToString(), PhotonNetwork.room.Name);
+
         Scene.Run("steam join 76561197960265731 76561197960265739\nwait 0.5");
         Assert.Equal("76561197960265739", Launcher.Instance.roomToJoin);
     }
@@ -62,9 +70,15 @@ public class OnlineTests
     [Fact]
     public void DiscordJoinsTheRoomAskedForAndShowsTheLobby()
     {
-        Scene.Start("wait 0.1\ndiscord join 76561197960265732\nwait 0.5");
+        // Asked while in a room: that room is left first, and the menus take input after the failed
+        // join.
+        Scene.Start(PlayOnline + "tap 0 HandlePlayer\nwait 0.3\ndiscord join 76561197960265732\nwait 0.5");
         Assert.Equal("76561197960265732", Launcher.Instance.roomToJoin);
-        Assert.False(Launcher.Instance.joinRandomRoom);
+        Assert.Contains("Announcement: Could not join room 76561197960265732", Scene.Output);
+        Assert.True(GameScene.MenuHandler.mainMenu.activeSelf);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Wizard>());
+        Scene.Run(PlayOnline);
+        Assert.Equal(SteamHost.SteamId.ToString(), PhotonNetwork.room.Name);
 
         // Back from the hat selection to the mode selection.
         Scene.Start(Scene.TwoPlayersJoin + "tap 0 Accept\nwait 3\ntap 0 Back\nwait 0.5");

@@ -277,6 +277,9 @@ public static partial class GameScene
         room.Set("ReturnAction", roomObject);
         roomObject.AddComponent<OpenCloseRoomUIObject>().Set("text", Label("Label", roomObject.transform));
         Column(mode, tutorial, room);
+        // The switch turns itself off in offline mode; the mode selection turns it on each time it
+        // opens.
+        modeSelection.GetComponent<UIMenuParent>().objectsToEnable.Add(roomObject);
         ToHatSelection = new[] { mode, tutorial };
     }
 }
