@@ -43,46 +43,55 @@ public class OlderMenusTests
         Assert.False(UnityEngine.Object.FindObjectOfType<KeyboardInputhandler>().enabled);
     }
 
+    // Start twice on the first pad: the match starts, and the shop is dealt.
+    private const string Restart = "input Start1 1\nwait 0.1\ninput Start1 0\nwait 1.2\ninput Start1 1\nwait 0.1\ninput Start1 0\nwait 3\n";
+
+    private static string Press(string button)
+    {
+        return "input " + button + " 1\nwait 0.1\ninput " + button + " 0\nwait 0.2\n";
+    }
+
     [Fact]
     public void EachPadDrivesItsPlayersWizardAndShop()
     {
-        StartOlderMenus(ToTestLevel(1));
+        StartOlderMenus(ToTestLevel(2) + Restart);
         Wizard first = Scene.Player(1).wizard;
         Vector3 at = first.transform.position;
+        Item marked = GameScene.ShopUsers[0].selectedCard.Item;
 
-        Scene.Run("input LeftStickX1 1\nwait 0.5\ninput LeftStickX1 0\ninput RightStickX2 -1\nwait 0.3\ninput RightStickX2 0\ninput DPadX1 1\nwait 0.1\ninput DPadX1 0\nwait 0.2");
+        Scene.Run("input DPadX1 1\nwait 0.1\ninput DPadX1 0\nwait 0.2\n" + Press("A1") + Press("Y1"));
+        Assert.Equal(1, GameScene.ShopUsers[0].Get("selectX"));
+        Assert.Equal(6 - marked.Cost, first.Dust);
+        Assert.Same(marked, first.activeAbilities[0].Item);
+        Assert.Equal(CrystalHelper.CrystalState.Bought, GameScene.Crystals[0].State);
+
+        Scene.Run(Press("Y2") + Press("Y3") + Press("Y4") + "wait 0.5\n");
+        Assert.False(GameScene.Shop.gameObject.activeSelf);
+        Scene.Run("input LeftStickX1 1\nwait 0.5\ninput LeftStickX1 0\ninput RightStickX2 -1\nwait 0.3\ninput RightStickX2 0\nwait 0.2");
         Assert.True(first.transform.position.x > at.x + 1);
         Assert.Equal(270, Mathf.RoundToInt(Scene.Player(2).wizard.transform.eulerAngles.y));
-        Assert.Equal(1, GameScene.ShopUsers[0].Get("selectX"));
 
-        // Start twice: the match restarts, and the wizard is back at its spawn.
-        Scene.Run("input Start1 1\nwait 0.1\ninput Start1 0\nwait 1.2\ninput Start1 1\nwait 0.1\ninput Start1 0\nwait 0.2");
-        Assert.Contains("Announcement: Nobody has won yet! Press again to Restart anyway", Scene.Output);
+        // The restart puts the wizard back at its spawn.
+        Scene.Run(Restart);
         Assert.True(Vector3.Distance(at, first.transform.position) < 0.01f);
     }
 
     [Fact]
     public void ThePadsReadAreThoseOfThePlayerCountChosen()
     {
-        StartOlderMenus(ToTestLevel(0));
-        Vector3 third = Scene.Player(3).wizard.transform.position;
-
-        Scene.Run("input LeftStickX3 1\nwait 0.5\ninput LeftStickX3 0\nwait 0.1");
+        StartOlderMenus(ToTestLevel(0) + Restart + Press("Y2") + Press("Y3"));
 
         Assert.Equal(2, IngameMatch.PlayerCount);
-        Assert.Equal(third, Scene.Player(3).wizard.transform.position);
+        Assert.Equal(CrystalHelper.CrystalState.Bought, GameScene.Crystals[1].State);
+        Assert.Equal(CrystalHelper.CrystalState.Buying, GameScene.Crystals[2].State);
     }
 
     [Fact]
     public void TheRestartNeedsASecondPressWithinThreeSeconds()
     {
-        StartOlderMenus(ToTestLevel(1));
-        Wizard first = Scene.Player(1).wizard;
-        Vector3 at = first.transform.position;
-        Scene.Run("input LeftStickX1 1\nwait 0.5\ninput LeftStickX1 0\nwait 0.1");
+        StartOlderMenus(ToTestLevel(1) + "input Start1 1\nwait 0.1\ninput Start1 0\nwait 3.5\ninput Start1 1\nwait 0.1\ninput Start1 0\nwait 0.2");
 
-        Scene.Run("input Start1 1\nwait 0.1\ninput Start1 0\nwait 3.5\ninput Start1 1\nwait 0.1\ninput Start1 0\nwait 0.2");
-        Assert.NotEqual(at, first.transform.position);
+        Assert.False(GameScene.Shop.gameObject.activeSelf);
         Assert.Equal(2, Scene.Count("Nobody has won yet!"));
     }
 }

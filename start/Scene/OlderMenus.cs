@@ -24,7 +24,7 @@ public static partial class GameScene
         // Not a menu handler: its menu switches look for a match's in-game menu, and here there is
         // no match.
         Input.MenuInputHandler = false;
-        Node<MenuHandlerPlaceholder>("MenuHandler");
+        MenuHandlerPlaceholder menuHandler = Node<MenuHandlerPlaceholder>("MenuHandler");
         KeyboardInputhandler keyboard = Node<KeyboardInputhandler>("KeyboardInputhandler");
         foreach (var key in new[] { (KeyCode.UpArrow, InputAction.Up), (KeyCode.DownArrow, InputAction.Down), (KeyCode.LeftArrow, InputAction.Left),
             (KeyCode.RightArrow, InputAction.Right), (KeyCode.Return, InputAction.Select), (KeyCode.Backspace, InputAction.Return) })
@@ -63,7 +63,9 @@ public static partial class GameScene
         players.selectionButtons.AddRange(new[] { two.gameObject, three.gameObject, four.gameObject });
 
         GameModeSelection modes = Hud.modeSelectMenu;
-        UIMenuObject mode1 = OlderEntry("GameMode1", modes.gameObject, null, modes.GameMode1);
+        // The TestLevel plays in Photon's offline room, entered before it loads.
+        UIMenuObject mode1 = OlderEntry("GameMode1", modes.gameObject, null, () => menuHandler.ConnectToOfflineRoom(null));
+        OnClick(mode1, modes.GameMode1);
         UIMenuObject mode2 = OlderEntry("GameMode2", modes.gameObject, null, modes.GameMode2);
         UIMenuObject modesBack = OlderEntry("Back", modes.gameObject, Hud.playerSelectMenuObject, modes.Back);
         Column(mode1, mode2, modesBack);
@@ -137,43 +139,37 @@ public static partial class GameScene
     public static void BuildTestLevel()
     {
         BuildAssets();
-        Node<AudioSource>("Music", MainCamera().transform);
-        GameObject ground = Node<BoxCollider>("Ground").gameObject;
-        ground.GetComponent<BoxCollider>().size = new Vector3(60, 1, 60);
-        ground.transform.position = new Vector3(0, -0.5f, 0);
-        ground.layer = LayerMask.NameToLayer("Terrain");
-        ground.tag = "Terrain";
+        Camera camera = MainCamera();
+        camera.gameObject.AddComponent<Animator>();
+        camera.gameObject.AddComponent<CameraController>();
+        Node<AudioSource>("Music", camera.transform);
+        Node<Light>("ShopLights");
+        Node<Light>("IngameLights");
+        Node<LightingController>("Lighting");
         Announcer = Node<Announcer>("Announcer");
         Announcer.Set("text", Label("AnnouncementText", Announcer.transform));
         MenuHandler = Node<MenuHandlerPlaceholder>("MenuHandler");
         MenuHandler.pressObject = Node<TextMeshProUGUI>("PressToJoin").gameObject;
-        Node<PhotonView>("WinHandler").gameObject.AddComponent<WinHandler>();
-        BuildCrystals();
+        MenuHandler.MenuCursor = Node("MenuCursor");
 
-        GameObject matchObject = NewMatch();
+        // The match as in the game's scene, where no menu leads to the hat selection; each player
+        // spawns its wizard in the room.
+        ToHatSelection = new UIMenuObject[0];
+        BuildMatch();
         for (int i = 0; i < 4; i++)
         {
-            GameObject spawn = Node("SpawnPos" + (i + 1), matchObject.transform);
-            spawn.transform.position = new Vector3(i % 2 == 0 ? -4 : 4, 0, i < 2 ? 4 : -4);
-            Match.spawnPos.Add(spawn);
-
             PlayerPun player = Node<PlayerPun>("Player" + (i + 1));
-            player.gameObject.AddComponent<PhotonView>();
+            // This client, player one of the offline room, owns the players.
+            PhotonView view = player.gameObject.AddComponent<PhotonView>();
+            view.viewID = 21 + i;
+            view.ownerId = 1;
             player.playerNumber = i + 1;
             player.joystickNumber = i + 1;
             player.joined = true;
-            player.wizard = Object.Instantiate(WizardPrefab, spawn.transform.position, Quaternion.identity).GetComponent<Wizard>();
-            player.wizard.PlayerNumber = i + 1;
-            player.wizard.JoystickNumber = i + 1;
-            player.wizard.Set("canControl", true);
+            player.playerPrefab = WizardPrefab;
         }
-
         BuildShop();
-        Shop.gameObject.SetActive(true);
-        foreach (ShopUser user in ShopUsers)
-        {
-            user.gameObject.SetActive(true);
-        }
+        BuildArena();
 
         PadInput = Node<UserInputHandler>("UserInputHandler");
         Transform pads = PadInput.transform;
