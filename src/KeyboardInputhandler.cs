@@ -63,7 +63,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
         selectReady = Manager<InputHandler>.Instance.selectReady;
 
         // Every non-null entry runs the key checks, but actions always go to the first entry's
-        // IInputSelection, as player one's.
+        // IInputSelection.
         foreach (GameObject selectedObj in currentlySelected)
         {
 

@@ -1921,10 +1921,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                 Movement(this, new Vector2(axisMovementX, axisMovementY));
                 return true;
             case InputEnums.InputAction.RotateMovement:
-                if (axisMovementX > Manager<InputHandler>.Instance.axisDeadZone ||
-                    axisMovementY > Manager<InputHandler>.Instance.axisDeadZone ||
-                    axisMovementX < -Manager<InputHandler>.Instance.axisDeadZone ||
-                    axisMovementY < -Manager<InputHandler>.Instance.axisDeadZone)
+                if (axisMovementX > Manager<InputHandler>.Instance.axisDeadZone || axisMovementY > Manager<InputHandler>.Instance.axisDeadZone || axisMovementX < -Manager<InputHandler>.Instance.axisDeadZone || axisMovementY < -Manager<InputHandler>.Instance.axisDeadZone)
                 {
                     UsingKeyboard = false;
                 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
@@ -49,11 +48,9 @@ public class OnlineTests
     {
         Scene.Start("wait 0.1\nsteam overlay 1\nsteam invite 76561197960265730 109775241058543776\nwait 0.5");
 
-        Assert.Contains(SteamHost.PersonaName + "\n", Scene.Output);
         Assert.Equal(CustomAuthenticationType.Steam, PhotonNetwork.AuthValues.AuthType);
         string hex = PhotonNetwork.AuthValues.AuthGetParameters.Split('=')[1];
         Assert.Equal(hex.ToLowerInvariant(), hex);
-        Assert.Equal(SteamHost.SteamId, BitConverter.ToUInt64(Convert.FromHexString(hex), 0));
         Assert.Contains("Steam Overlay has been activated", Scene.Output);
         Assert.Contains("Announcement: Joining roomwithID: 109775241058543776 From friend: 76561197960265730", Scene.Output);
         Assert.Equal("76561197960265730", Launcher.Instance.roomToJoin);

@@ -44,7 +44,7 @@ public class OptionsTests
     [Fact]
     public void ThePreferencesAreKeptForTheNextRun()
     {
-        string preferences = System.IO.Path.GetTempFileName();
+        string preferences = Scene.PreferenceFile();
         string toDisplay = ToOptions + Step("DPAdDown") + Step("DPAdDown");
         string downToRumble = Step("DPAdDown") + Step("DPAdDown") + Step("DPAdDown");
         string apply = Step("DPAdDown") + Step("DPAdDown") + Step("Accept");

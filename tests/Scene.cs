@@ -15,6 +15,19 @@ static class Scene
 
     private static StringWriter output;
 
+    // The preference files that the tests make, deleted when the tests end.
+    private static readonly string preferences = Directory.CreateTempSubdirectory("prefs").FullName;
+
+    static Scene()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(preferences, true);
+    }
+
+    public static string PreferenceFile()
+    {
+        return Path.Combine(preferences, Path.GetRandomFileName());
+    }
+
     // What the game printed since it started.
     public static string Output
     {
@@ -26,7 +39,7 @@ static class Scene
     {
         output = new StringWriter();
         Console.SetOut(output);
-        Host.Boot(playerPrefsFile ?? Path.GetTempFileName(), scene);
+        Host.Boot(playerPrefsFile ?? PreferenceFile(), scene);
         Run(script);
     }
 

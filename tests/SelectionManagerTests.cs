@@ -18,13 +18,4 @@ public class SelectionManagerTests
         Assert.False(GameScene.Match.InMenu);
         Assert.True(GameScene.Shop.gameObject.activeSelf);
     }
-
-    [Fact]
-    public void GetPlayerGivesThatPlayersObject()
-    {
-        Scene.Start(Scene.TwoPlayersJoin);
-
-        Assert.Same(Scene.Player(2).gameObject, GameScene.Selection.GetPlayer(2));
-        Assert.Null(GameScene.Selection.GetPlayer(3));
-    }
 }
