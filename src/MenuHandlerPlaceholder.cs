@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -77,7 +76,17 @@ public class MenuHandlerPlaceholder : Manager<MenuHandlerPlaceholder>
             {
                 return;
             }
-            int playerNumber = Enumerable.Range(1, MAX_PLAYERS).First(n => players.All(p => p.playerNumber != n));
+            // The lowest player number that no player has: a taken number is passed over, and the
+            // players are looked through again.
+            int playerNumber = 1;
+            for (int i = 0; i < players.Length; i++)
+            {
+                if (players[i].playerNumber == playerNumber)
+                {
+                    playerNumber++;
+                    i = -1;
+                }
+            }
             connecter = new RewiredPlayerConnecter(player.id, playerNumber, input.GetFirstAvaibleLocalID());
             input.RewiredPlayerConnecters.Add(connecter);
 
