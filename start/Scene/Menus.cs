@@ -24,8 +24,6 @@ public static partial class GameScene
     private static void BuildMenus()
     {
         Camera camera = MainCamera();
-        camera.gameObject.AddComponent<Animator>();
-        camera.gameObject.AddComponent<CameraController>();
         Node<AudioSource>("CameraAudio", camera.transform);
 
         Node<EventSystem>("EventSystem");
@@ -67,12 +65,15 @@ public static partial class GameScene
     }
 
     /// <summary>
-    /// The camera over the arena, looking down on it from the south.
+    /// The camera over the arena, looking down on it from the south, with its animator and its
+    /// controller.
     /// </summary>
     private static Camera MainCamera()
     {
         Camera camera = Node<Camera>("Main Camera");
         camera.tag = "MainCamera";
+        camera.gameObject.AddComponent<Animator>();
+        camera.gameObject.AddComponent<CameraController>();
         camera.transform.position = new Vector3(0, 16, -12);
         camera.transform.rotation = Quaternion.Euler(55, 0, 0);
         return camera;

@@ -139,10 +139,7 @@ public static partial class GameScene
     public static void BuildTestLevel()
     {
         BuildAssets();
-        Camera camera = MainCamera();
-        camera.gameObject.AddComponent<Animator>();
-        camera.gameObject.AddComponent<CameraController>();
-        Node<AudioSource>("Music", camera.transform);
+        Node<AudioSource>("Music", MainCamera().transform);
         Node<Light>("ShopLights");
         Node<Light>("IngameLights");
         Node<LightingController>("Lighting");
