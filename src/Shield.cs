@@ -60,6 +60,9 @@ public class Shield : AbilityResult
         transform.rotation = thisRot;
         gameObject.SetActive(true);
         Caster = IngameMatch.GetPlayer(casterPlayerNumber).wizard;
+        // The dome is solid to the spells but not to its caster inside it. Physics forgets this
+        // when the shield is put away, so it is said at each raise.
+        Physics.IgnoreCollision(GetComponent<Collider>(), Caster.GetComponent<Collider>());
         health = startHealth;
         lifeTime = startLifeTime;
         destroy = false;

@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics, plainly: Rigidbody integrates velocity, forces, drag and
 // constraints; sphere, box and capsule colliders and CharacterController overlap-test each
 // physics step, send OnTriggerEnter, OnTriggerExit and OnCollisionEnter and push solid bodies
-// apart; Raycast and SphereCast test the same colliders with layer masks. No gravity.
+// apart, but for pairs told to ignore each other; Raycast and SphereCast test the same colliders
+// with layer masks. No gravity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -302,11 +303,20 @@ namespace UnityEngine
     {
         private static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
         private static HashSet<(Collider, Collider)> contactPairs = new HashSet<(Collider, Collider)>();
+        private static HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
 
         internal static void Reset()
         {
             triggerPairs.Clear();
             contactPairs.Clear();
+            ignoredPairs.Clear();
+        }
+
+        // As in Unity, the pair is forgotten once either collider is switched off.
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+            ignoredPairs.Add((collider1, collider2));
+            ignoredPairs.Add((collider2, collider1));
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5)
@@ -364,6 +374,7 @@ namespace UnityEngine
                 }
             }
             List<Collider> colliders = Colliders();
+            ignoredPairs.RemoveWhere(p => !Live(p.Item1) || !Live(p.Item2));
             var triggers = new HashSet<(Collider, Collider)>();
             var contacts = new HashSet<(Collider, Collider)>();
             var events = new List<Action>();
@@ -375,7 +386,7 @@ namespace UnityEngine
                     Collider b = colliders[j];
                     Rigidbody ra = a.attachedRigidbody;
                     Rigidbody rb = b.attachedRigidbody;
-                    if (a.gameObject == b.gameObject || (ra != null && ra == rb))
+                    if (a.gameObject == b.gameObject || (ra != null && ra == rb) || ignoredPairs.Contains((a, b)))
                     {
                         continue;
                     }
