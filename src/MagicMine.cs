@@ -3,12 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// A mine laid where the spell spawns it. It blows when someone other than its caster steps on it,
-/// or when destroy is set: a thick projectile that hits it sets destroy to blowWhenShot. Blowing
-/// leaves its explosion, credited to the caster.
+/// or when destroy is set: a projectile that flies into it, or a thick one that hits it, sets
+/// destroy to blowWhenShot. Blowing leaves its explosion, credited to the caster.
 /// </summary>
 public class MagicMine : AbilityResult
 {
-    [Tooltip("A thick projectile that hits the mine sets it off.")]
+    [Tooltip("A projectile that hits the mine sets it off.")]
     public bool blowWhenShot = true;
     /// <summary>
     /// Set to blow the mine.
@@ -66,6 +66,12 @@ public class MagicMine : AbilityResult
         if (other.GetComponent<IHealth>() != null && other.GetComponent<Wizard>() != caster)
         {
             destroy = true;
+        }
+        else if (other.GetComponent<Projectile>() != null)
+        {
+            // A spell passes through the mine's trigger with no hit of its own, so the mine sets
+            // itself off, as Projectile's hit does for a thick one.
+            destroy = blowWhenShot;
         }
     }
 
