@@ -88,7 +88,8 @@ public class Projectile : AbilityResult
         gameObject.transform.position = thisPos;
         gameObject.transform.rotation = thisRot;
 
-        InitEvent.Invoke(this, new EventArgs());
+        // A whale dropped by a SpawnEffect has no Ability listening, as a spell's own result has.
+        InitEvent?.Invoke(this, new EventArgs());
 
 
 
