@@ -107,8 +107,8 @@ public static class InputScript
 
     /// <summary>
     /// Prints the screen: the text of every active Text and TextMeshProUGUI, and, in place of the
-    /// picture and sound that are not made, each wizard and crystal as it would be seen and what
-    /// plays.
+    /// picture and sound that are not made, each wizard, spell and crystal as it would be seen and
+    /// what plays.
     /// </summary>
     public static void Show()
     {
@@ -119,7 +119,7 @@ public static class InputScript
             var healthBar = (Image)wizard.Get("healthBar");
             Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
                 + " facing " + Mathf.RoundToInt(wizard.transform.eulerAngles.y)
-                + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + ", dust " + wizard.Dust
+                + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + (wizard.CanFly ? ", flying" : "") + ", dust " + wizard.Dust
                 + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe
                 + ", spells " + string.Join(" ", wizard.activeAbilities.Take(wizard.AbilitySlotCount).Select(a => a != null ? a.Item.ItemName.Replace(" ", "") : "-"))
                 + ", deck " + wizard.Deck.Count);
@@ -129,6 +129,13 @@ public static class InputScript
             Vector3 at = enemy.transform.position;
             Console.WriteLine("Enemy " + enemy.name + " at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
                 + (enemy.Dead ? ", dead" : ", health " + enemy.Health));
+        }
+        foreach (AbilityResult result in UnityEngine.Object.FindObjectsOfType<AbilityResult>())
+        {
+            Vector3 at = result.transform.position;
+            Console.WriteLine("Spell " + result.name + " at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.y.ToString("0.0", CultureInfo.InvariantCulture)
+                + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+                + (result is Shield shield ? ", health " + shield.health : result is ShieldObject barrier ? ", health " + barrier.Health : ""));
         }
         ZapSafeZone[] zones = UnityEngine.Object.FindObjectsOfType<ZapSafeZone>();
         if (zones.Length > 0)
