@@ -27,7 +27,8 @@ public class MatchTests
     {
         Scene.Start(Scene.ToShop);
         Wizard red = Scene.Player(1).wizard;
-        Assert.Equal(IngameMatch.AvailableItems.Count, GameScene.Shop.GetComponentsInChildren<Card>().Count(c => c.Item != null && c.transform.parent.name == "ShopCards"));
+        // The shop lays out at most eight of the spells dealt.
+        Assert.Equal(Mathf.Min(8, IngameMatch.AvailableItems.Count), GameScene.Shop.GetComponentsInChildren<Card>().Count(c => c.Item != null && c.transform.parent.name == "ShopCards"));
         Card blueCard = GameScene.ShopUsers[1].selectedCard;
 
         Item bought = GameScene.ShopUsers[0].selectedCard.Item;

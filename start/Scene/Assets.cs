@@ -66,6 +66,7 @@ public static partial class GameScene
         Color sea = new Color(0.1f, 0.4f, 0.8f);
         Color force = new Color(0.8f, 0.4f, 1f);
         Color speed = new Color(0.3f, 1f, 0.4f);
+        Color ward = new Color(0.9f, 0.9f, 0.6f);
 
         // The numbers, in order: a projectile's radius, speed, speed added by a full charge, life
         // time and hit damage; an explosion's radius, damage at its edge and at its centre, push
@@ -100,12 +101,20 @@ public static partial class GameScene
         Item tarPitItem = Spell("Tar Pit", "Throws a blob of tar that leaves a pit where it lands, hurting whoever walks in.", 3,
             AbilityPrefab("TarPitAbility", AbilityChargeMode.Position, 1, 8, 6, tarPit, new Vector3(0, 0.6f, 0.8f), false, tar));
 
-        // Whale: dropped from high over the aimed spot. Its collider is a trigger: it hits only the
-        // ground (tagged Terrain) and bursts there.
+        // Whale: dropped from high over the aimed spot, out of a portal that the spell opens there
+        // (a SpawnEffect). Its collider is a trigger: it hits only the ground (tagged Terrain) and
+        // bursts there. The portal's name must not hold "Whale", as the pool finds the whale by a
+        // part of its name.
         Projectile whale = ProjectilePrefab("Whale", 1.5f, 25, 0, 4, 20,
             ExplosionPrefab("WhaleSplash", 3.5f, 15, 35, 3.5f, 0.8f, 2, 1, 0), null, true);
+        GameObject portal = Node("SkyPortal");
+        portal.AddComponent<PhotonView>();
+        SpawnEffect skyPortal = portal.AddComponent<SpawnEffect>();
+        skyPortal.Set("lifeTime", 1.5f).Set("abilityToSpawn", whale);
+        Node<ParticleSystem>("Swirl", portal.transform);
+        Pooled(skyPortal);
         Item whaleItem = Spell("Whale", "Drops a whale on the spot you aim at.", 5,
-            AbilityPrefab("WhaleAbility", AbilityChargeMode.Position, 1.2f, 10, 8, whale, new Vector3(0, 20, 0), true, sea));
+            AbilityPrefab("WhaleAbility", AbilityChargeMode.Position, 1.2f, 10, 8, skyPortal, new Vector3(0, 20, 0), true, sea));
 
         // ShockWave: a ring growing out of the caster that pushes everyone near away.
         GameObject wave = Node("ShockWave");
@@ -136,10 +145,86 @@ public static partial class GameScene
         Item speedBoostItem = Spell("Speed Boost", "Run faster for a while and bowl over whoever is in the way.", 2,
             AbilityPrefab("SpeedBoostAbility", AbilityChargeMode.Power, 0.2f, 10, 6, speedBoost, Vector3.zero, false, speed));
 
-        Items = new List<Item> { fireballItem, frostboltItem, lightningItem, tarPitItem, whaleItem, shockWaveItem, speedBoostItem };
+        // Shield: a dome that goes with its caster and takes the spells' damage until it breaks.
+        // Shield keeps it from pushing its caster out; its body lets the explosions meet it.
+        GameObject dome = Node("Shield");
+        dome.AddComponent<PhotonView>();
+        dome.AddComponent<Rigidbody>().isKinematic = true;
+        SphereCollider domeSphere = dome.AddComponent<SphereCollider>();
+        domeSphere.radius = 1.5f;
+        domeSphere.center = new Vector3(0, 1, 0);
+        Shield shield = dome.AddComponent<Shield>();
+        shield.health = 20;
+        shield.Set("lifeTime", 6f);
+        Node<MeshRenderer>("Dome", dome.transform).sharedMaterial = Paint(ward);
+        Pooled(shield);
+        Item shieldItem = Spell("Shield", "A dome around you that takes the spells' damage until it breaks.", 3,
+            AbilityPrefab("ShieldAbility", AbilityChargeMode.Power, 0.2f, 10, 8, shield, Vector3.zero, false, ward));
+
+        // Barrier: a standing wall put in front of the caster, which stops spells.
+        GameObject wall = Node("Barrier");
+        wall.AddComponent<PhotonView>();
+        BoxCollider wallBox = wall.AddComponent<BoxCollider>();
+        wallBox.size = new Vector3(3, 2, 0.4f);
+        wallBox.center = new Vector3(0, 1, 0);
+        ShieldObject barrier = wall.AddComponent<ShieldObject>();
+        barrier.Health = 40;
+        barrier.Set("lifeTime", 8f);
+        Node<MeshRenderer>("Wall", wall.transform).sharedMaterial = Paint(ward);
+        Pooled(barrier);
+        Item barrierItem = Spell("Barrier", "Puts up a wall in front of you that stops spells.", 3,
+            AbilityPrefab("BarrierAbility", AbilityChargeMode.Power, 0.2f, 10, 8, barrier, new Vector3(0, 0, 3), false, ward));
+
+        // MagicMine: laid in front of the caster; it blows when someone else steps on it or a spell
+        // flies into it.
+        GameObject mineObject = Node("MagicMine");
+        mineObject.AddComponent<PhotonView>();
+        SphereCollider mineSphere = mineObject.AddComponent<SphereCollider>();
+        mineSphere.isTrigger = true;
+        mineSphere.radius = 0.8f;
+        MagicMine mine = mineObject.AddComponent<MagicMine>();
+        mine.Set("explosionPrefab", ExplosionPrefab("MagicMineBlast", 2.5f, 8, 25, 3, 0.5f, 1.5f, 1, 0));
+        Node<MeshRenderer>("Rune", mineObject.transform).sharedMaterial = Paint(fire);
+        Pooled(mine);
+        Item mineItem = Spell("Magic Mine", "Lays a mine that blows when someone else steps on it or a spell hits it.", 3,
+            AbilityPrefab("MagicMineAbility", AbilityChargeMode.Power, 0.2f, 10, 4, mine, new Vector3(0, 0, 1), false, fire));
+
+        // BatterSwing: a bat swung in front of the caster, and the swoosh that it leaves at the
+        // caster's right; both send spells back the way the caster faces.
+        GameObject bat = Node("BatterSwing");
+        bat.tag = "ReflectingObject";
+        bat.AddComponent<PhotonView>();
+        SphereCollider batSphere = bat.AddComponent<SphereCollider>();
+        batSphere.radius = 0.8f;
+        batSphere.center = new Vector3(0, 1, 1.4f);
+        BatterSwing batterSwing = bat.AddComponent<BatterSwing>();
+        batterSwing.Set("swingTime", 0.5f);
+        GameObject swoosh = Node<ParticleSystem>("Swoosh", bat.transform).gameObject;
+        swoosh.tag = "ReflectingObject";
+        SphereCollider swooshSphere = swoosh.AddComponent<SphereCollider>();
+        swooshSphere.radius = 0.6f;
+        swooshSphere.center = new Vector3(1.2f, 1, 0.5f);
+        swoosh.AddComponent<BatParticleCollision>();
+        Pooled(batterSwing);
+        Item batItem = Spell("Batter Swing", "Swing a bat that sends spells back the way you face.", 2,
+            AbilityPrefab("BatterSwingAbility", AbilityChargeMode.Power, 0.1f, 10, 2, batterSwing, Vector3.zero, false, speed));
+
+        // Balloon: lifts its caster over the spells that fly low, until it pops.
+        GameObject balloonObject = Node("Balloon");
+        balloonObject.AddComponent<PhotonView>();
+        BalloonAbilityResult balloon = balloonObject.AddComponent<BalloonAbilityResult>();
+        balloon.Set("flyTime", 3f).Set("flyHeight", 2f);
+        Node<MeshRenderer>("Balloon", balloonObject.transform).sharedMaterial = Paint(force);
+        Pooled(balloon);
+        Item balloonItem = Spell("Balloon", "Float up out of reach for a while; you cannot cast, and a hit pops it.", 2,
+            AbilityPrefab("BalloonAbility", AbilityChargeMode.Power, 0.1f, 10, 8, balloon, Vector3.zero, false, force));
+
+        Items = new List<Item> { fireballItem, frostboltItem, lightningItem, tarPitItem, whaleItem, shockWaveItem, speedBoostItem,
+            shieldItem, barrierItem, mineItem, batItem, balloonItem };
         StartSpellItem = fireballItem;
         // The tutorial deals one spell of each charge mode first, then the rest.
-        TutorialItems = new List<Item> { fireballItem, lightningItem, shockWaveItem, frostboltItem, speedBoostItem, tarPitItem, whaleItem };
+        TutorialItems = new List<Item> { fireballItem, lightningItem, shockWaveItem, frostboltItem, speedBoostItem, tarPitItem, whaleItem,
+            shieldItem, barrierItem, mineItem, batItem, balloonItem };
     }
 
     private static Item Spell(string itemName, string description, int cost, GameObject abilityPrefab)
