@@ -140,4 +140,60 @@ public class AbilityTests
         Assert.True(Vector3.Distance(start, fired.transform.position) < 0.001f);
         Assert.Same(arena.Wizard, fired.Caster);
     }
+
+    [Fact]
+    public void TheBatTheShieldTheMineAndTheBalloonMeetTheSpellsAndTheWhaleDropsThroughItsSpawnEffect()
+    {
+        // Red has bought the bat, the shield, the mine and the balloon, blue the whale; they face
+        // each other.
+        Scene.Start(Scene.ToBattle);
+        Wizard red = Scene.Player(1).wizard;
+        Wizard blue = Scene.Player(2).wizard;
+        string[] bought = { "Batter Swing", "Shield", "Magic Mine", "Balloon", "Whale" };
+        for (int i = 0; i < bought.Length; i++)
+        {
+            (i < 4 ? red : blue).pw.RPC("BindAbility", PhotonTargets.All, GameScene.Items.FindIndex(item => item.ItemName == bought[i]), i % 4, false);
+        }
+        Scene.Run("mouse 820 705\naxis 1 LeftStickX -1\nwait 0.1\naxis 1 LeftStickX 0\nwait 0.3");
+        System.Func<Wizard, float> health = wizard => (float)wizard.Get("curHealth");
+
+        // Reflect: blue's fireball meets red's bat and flies back at blue.
+        Scene.Run("down 1 Ability2\nwait 0.3\nup 1 Ability2\ndown 0 Ability1\nwait 0.05\nup 0 Ability1\nwait 1");
+        Assert.Equal(100, health(red));
+        Assert.True(health(blue) < 100);
+
+        // Shield: a fireball's damage goes off the shield, not red; the third one breaks it.
+        Scene.Run("down 0 Ability2\nwait 0.3\nup 0 Ability2\ndown 1 Ability3\nwait 0.3\nup 1 Ability3\nwait 0.6");
+        Shield shield = Object.FindObjectOfType<Shield>();
+        Assert.Equal(20 - 8, shield.health);
+        Scene.Run("down 1 Ability4\nwait 0.3\nup 1 Ability4\nwait 0.6\ndown 1 Ability2\nwait 0.3\nup 1 Ability2\nwait 0.6");
+        Assert.False(shield.gameObject.activeSelf);
+        Assert.Equal(100, health(red));
+
+        // Mine: blue's fireball blows one, and blue walking onto the next blows that.
+        Scene.Run("down 0 Ability3\nwait 0.3\nup 0 Ability3\nwait 0.1");
+        MagicMine mine = Object.FindObjectOfType<MagicMine>();
+        Scene.Run("down 1 Ability3\nwait 0.3\nup 1 Ability3\nwait 0.6");
+        Assert.False(mine.gameObject.activeSelf);
+        Scene.Run("wait 3.5\ndown 0 Ability3\nwait 0.3\nup 0 Ability3\nwait 0.1");
+        float before = health(blue);
+        Scene.Run("axis 1 LeftStickX -1\nwait 2\naxis 1 LeftStickX 0\nwait 0.5");
+        Assert.False(mine.gameObject.activeSelf);
+        Assert.True(health(blue) < before);
+
+        // Balloon and whale: red floats up and cannot swing; blue's whale leaves its portal high
+        // over the aimed spot, by red, lands there, and the hit pops the balloon.
+        Scene.Run("down 0 Ability4\nwait 0.2\nup 0 Ability4\nwait 0.1\ndown 0 Ability1\nwait 0.2\nup 0 Ability1\nwait 0.1");
+        Assert.True(red.CanFly && red.transform.position.y > 1);
+        Assert.Null(Object.FindObjectOfType<BatterSwing>());
+        before = health(red);
+        Scene.Run("down 1 Ability1\nwait 0.1\nup 1 Ability1\nwait 0.05");
+        var aimed = (Vector3)Object.FindObjectOfType<SpawnEffect>().Get("target");
+        Transform whale = Object.FindObjectsOfType<Projectile>().Single(p => p.name == "Whale(Clone)").transform;
+        Assert.True(whale.position.y > 15);
+        Scene.Run("wait 1");
+        Assert.True(whale.position.y < 1 && new Vector2(whale.position.x - aimed.x, whale.position.z - aimed.z).magnitude < 0.01f);
+        Assert.False(red.CanFly);
+        Assert.True(health(red) < before);
+    }
 }
