@@ -18,7 +18,7 @@ public class BalloonAbilityResult : AbilityResult
 
     public override event EventHandler InitEvent;
     // The balloon carries; it hits nothing.
-    public override event EventHandler OnHitEvent { add { } remove { } }
+    public override event EventHandler OnHitEvent;
 
     [PunRPC]
     public override void InitWithTarget(int casterPlayerNumber, Vector3 targetPos, Vector3 thisPos, Quaternion thisRot)
@@ -51,7 +51,10 @@ public class BalloonAbilityResult : AbilityResult
         caster.CanFly = true;
         caster.transform.position += Vector3.up * flyHeight;
         timeLeft = flyTime;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     private void Update()

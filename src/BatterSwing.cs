@@ -16,7 +16,7 @@ public class BatterSwing : AbilityResult
 
     public override event EventHandler InitEvent;
     // The bat reflects; Projectile handles what meets it.
-    public override event EventHandler OnHitEvent { add { } remove { } }
+    public override event EventHandler OnHitEvent;
 
     [PunRPC]
     public override void InitWithTarget(int casterPlayerNumber, Vector3 targetPos, Vector3 thisPos, Quaternion thisRot)
@@ -51,7 +51,10 @@ public class BatterSwing : AbilityResult
             particles.CasterLook = ThisCaster.transform;
         }
         timeLeft = swingTime;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     private void Update()

@@ -50,7 +50,10 @@ public class MagicMine : AbilityResult
         transform.rotation = thisRot;
         gameObject.SetActive(true);
         destroy = false;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     private void Update()
@@ -89,7 +92,10 @@ public class MagicMine : AbilityResult
                 effect.Init(caster);
             }
         }
-        OnHitEvent?.Invoke(this, EventArgs.Empty);
+        if (OnHitEvent != null)
+        {
+            OnHitEvent.Invoke(this, new EventArgs());
+        }
         gameObject.SetActive(false);
     }
 }

@@ -56,7 +56,10 @@ public class PushingSpeedBoost : AbilityResult
         Caster.MoveSpeedModifiers += speedIncrease;
         boosting = true;
         timeLeft = lifeTime;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     /// <summary>
@@ -104,7 +107,10 @@ public class PushingSpeedBoost : AbilityResult
         if (boosting && GetComponent<PhotonView>().isMine && other.GetComponent<IHealth>() != null && other.GetComponent<Wizard>() != Caster)
         {
             other.GetComponent<PhotonView>().RPC("Push", PhotonTargets.All, other.transform.position - transform.position, pushStrengthMult, strengthIncreaseMult);
-            OnHitEvent?.Invoke(this, EventArgs.Empty);
+            if (OnHitEvent != null)
+            {
+                OnHitEvent.Invoke(this, new EventArgs());
+            }
         }
     }
 }

@@ -22,7 +22,7 @@ public class Shield : AbilityResult
 
     public override event EventHandler InitEvent;
     // The shield is hit; it hits nothing itself.
-    public override event EventHandler OnHitEvent { add { } remove { } }
+    public override event EventHandler OnHitEvent;
 
     /// <summary>
     /// Keeps the inspector values, so that each reuse from the pool starts with them.
@@ -66,7 +66,10 @@ public class Shield : AbilityResult
         health = startHealth;
         lifeTime = startLifeTime;
         destroy = false;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     private void Update()

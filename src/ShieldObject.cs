@@ -20,7 +20,7 @@ public class ShieldObject : AbilityResult
 
     public override event EventHandler InitEvent;
     // The barrier is hit; it hits nothing itself.
-    public override event EventHandler OnHitEvent { add { } remove { } }
+    public override event EventHandler OnHitEvent;
 
     /// <summary>
     /// Keeps the inspector values, so that each reuse from the pool starts with them.
@@ -57,7 +57,10 @@ public class ShieldObject : AbilityResult
         Health = startHealth;
         lifeTime = startLifeTime;
         destroy = false;
-        InitEvent?.Invoke(this, EventArgs.Empty);
+        if (InitEvent != null)
+        {
+            InitEvent.Invoke(this, new EventArgs());
+        }
     }
 
     private void Update()
