@@ -117,7 +117,7 @@ public static class InputScript
         {
             Vector3 at = wizard.transform.position;
             var healthBar = (Image)wizard.Get("healthBar");
-            Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+            Console.WriteLine("Wizard " + wizard.WizardName + " (player " + wizard.PlayerNumber + ") at " + Tenths(at.x) + ", " + Tenths(at.z)
                 + " facing " + Mathf.RoundToInt(wizard.transform.eulerAngles.y)
                 + (wizard.Dead ? ", dead" : ", health " + Mathf.RoundToInt(healthBar.fillAmount * 100) + "%") + (wizard.CanFly ? ", flying" : "") + ", dust " + wizard.Dust
                 + ", hat " + wizard.currentHat + ", beard " + wizard.currentBeard + ", robe " + wizard.currentRobe
@@ -127,14 +127,13 @@ public static class InputScript
         foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
         {
             Vector3 at = enemy.transform.position;
-            Console.WriteLine("Enemy " + enemy.name + " at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+            Console.WriteLine("Enemy " + enemy.name + " at " + Tenths(at.x) + ", " + Tenths(at.z)
                 + (enemy.Dead ? ", dead" : ", health " + enemy.Health));
         }
         foreach (AbilityResult result in UnityEngine.Object.FindObjectsOfType<AbilityResult>())
         {
             Vector3 at = result.transform.position;
-            Console.WriteLine("Spell " + result.name + " at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + at.y.ToString("0.0", CultureInfo.InvariantCulture)
-                + ", " + at.z.ToString("0.0", CultureInfo.InvariantCulture)
+            Console.WriteLine("Spell " + result.name + " at " + Tenths(at.x) + ", " + Tenths(at.y) + ", " + Tenths(at.z)
                 + (result is Shield shield ? ", health " + shield.health : result is ShieldObject barrier ? ", health " + barrier.Health : ""));
         }
         ZapSafeZone[] zones = UnityEngine.Object.FindObjectsOfType<ZapSafeZone>();
@@ -153,7 +152,7 @@ public static class InputScript
         {
             Console.WriteLine(crystal.name + ": " + crystal.State);
         }
-        Console.WriteLine("Sound volume: " + AudioListener.volume.ToString("0.0", CultureInfo.InvariantCulture) + (AudioListener.pause ? ", paused" : ""));
+        Console.WriteLine("Sound volume: " + Tenths(AudioListener.volume) + (AudioListener.pause ? ", paused" : ""));
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null))
         {
             Console.WriteLine("Sound: " + source.name + " plays " + source.clip.name);
@@ -172,7 +171,7 @@ public static class InputScript
         }
         foreach (Slider slider in UnityEngine.Object.FindObjectsOfType<Slider>())
         {
-            Console.WriteLine(slider.name + " slider: " + slider.value.ToString("0.0", CultureInfo.InvariantCulture));
+            Console.WriteLine(slider.name + " slider: " + Tenths(slider.value));
         }
         Console.WriteLine("--------------");
     }
@@ -180,6 +179,12 @@ public static class InputScript
     private static Rewired.Player Player(string id)
     {
         return Rewired.ReInput.players.GetPlayer(int.Parse(id)) ?? throw new ArgumentException("no Rewired player " + id);
+    }
+
+    // A number as show prints it, to a tenth.
+    private static string Tenths(float value)
+    {
+        return value.ToString("0.0", CultureInfo.InvariantCulture);
     }
 
     private static float Number(string text)
