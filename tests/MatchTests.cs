@@ -95,9 +95,12 @@ public class MatchTests
         Scene.Run("wait 0.5");
         Assert.Contains("Announcement: BLUE wins the round! Wins: 1/2", Scene.Output);
         Assert.Equal(1, blue.RoundsWon);
-        Scene.Run("wait 2");
+        // A fireball still flies when the shop loads: it is destroyed with the round.
+        Scene.Run("down 1 Ability2\nwait 0.6\nup 1 Ability2\nwait 1.4");
         Assert.False(red.Dead);
         Assert.True(GameScene.Shop.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Projectile>());
+        Assert.DoesNotContain("Exception", Scene.Output);
 
         // Kill coins are paid again in the second round.
         int paid = blue.Dust - dust;

@@ -266,17 +266,15 @@ namespace UnityEngine
             }
             if (o is GameObject go)
             {
-                foreach (Transform child in go.transform.children.ToList())
-                {
-                    DestroyNow(child.gameObject);
-                }
-                foreach (Component c in go.components.ToList())
-                {
-                    DestroyComponent(c);
-                }
+                // As Unity: every script of the object and of its children hears OnDisable, then
+                // OnDestroy, while all their components are still on them.
+                List<GameObject> tree = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+                List<Component> all = tree.SelectMany(g => g.components).ToList();
+                all.ForEach(Disable);
+                all.ForEach(DestroyComponent);
                 go.transform.parent?.children.Remove(go.transform);
-                go.destroyed = true;
-                objects.Remove(go);
+                tree.ForEach(g => g.destroyed = true);
+                tree.ForEach(g => objects.Remove(g));
             }
             else if (o is Component c && !(c is Transform))
             {
@@ -289,13 +287,18 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyComponent(Component c)
+        private static void Disable(Component c)
         {
             if (c.live)
             {
                 c.live = false;
                 Send(c, "OnDisable");
             }
+        }
+
+        private static void DestroyComponent(Component c)
+        {
+            Disable(c);
             if (c.awoken)
             {
                 Send(c, "OnDestroy");
