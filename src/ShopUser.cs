@@ -422,8 +422,18 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
 
     }
 
+    /// <summary>
+    /// Puts the selection marker on the card at selectX, selectY of the active part, counted row
+    /// after row, so that Update's raycast picks that card. Where there is no such card the marker
+    /// stays.
+    /// </summary>
     public void SetCursor()
     {
+        int index = selectY * selectColumns + selectX;
+        if (selectContainer != null && index < selectContainer.CardCount && selectContainer[index] != null)
+        {
+            selectionMarker.transform.position = selectContainer[index].transform.position;
+        }
     }
 
     /// <summary>

@@ -39,6 +39,7 @@ public class UIMoveController : InputController
         if (input.y < -deadzone) {
           shopUser.InputMoveDown ();
         }
+        shopUser.SetCursor ();
         timers[target] = retriggerTime;
       }
     }

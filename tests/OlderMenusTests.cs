@@ -57,10 +57,12 @@ public class OlderMenusTests
         StartOlderMenus(ToTestLevel(2) + Restart);
         Wizard first = Scene.Player(1).wizard;
         Vector3 at = first.transform.position;
-        Item marked = GameScene.ShopUsers[0].selectedCard.Item;
+        CardContainer shop = (CardContainer)GameScene.ShopUsers[0].Get("shop");
+        Item marked = shop[1].Item;
+        Assert.NotSame(marked, GameScene.ShopUsers[0].selectedCard.Item);
 
+        // D-pad right puts the marker on the card at 1,0, and A buys that card.
         Scene.Run("input DPadX1 1\nwait 0.1\ninput DPadX1 0\nwait 0.2\n" + Press("A1") + Press("Y1"));
-        Assert.Equal(1, GameScene.ShopUsers[0].Get("selectX"));
         Assert.Equal(6 - marked.Cost, first.Dust);
         Assert.Same(marked, first.activeAbilities[0].Item);
         Assert.Equal(CrystalHelper.CrystalState.Bought, GameScene.Crystals[0].State);
