@@ -194,9 +194,8 @@ public class Enemy : MonoBehaviour, IHealth
                         }
 
                         Vector3 difference = rotateTowardsTarget - transform.position;
-                        // This puts the enemy's own height into the direction instead of zeroing
-                        // it, so the force has an upward part when the enemy is above y 0.
-                        difference.y = transform.position.y;
+                        // The force is kept level.
+                        difference.y = 0;
 
                         Move = difference;
                         // Below y -0.1 the enemy is treated as fallen and gets no more force.
@@ -257,7 +256,7 @@ public class Enemy : MonoBehaviour, IHealth
                             }
 
                             Vector3 difference = closestTargetObject.transform.position - transform.position;
-                            difference.y = transform.position.y;
+                            difference.y = 0;
 
                             Move = difference;
                             if (transform.position.y < -0.1f)

@@ -42,7 +42,7 @@ public class GenericSingletonClass<T> : MonoBehaviour where T : Component
                 DontDestroyOnLoad(gameObject);
             }
         }
-        else
+        else if (instance != this)
         {
             Destroy(gameObject);
         }

@@ -94,8 +94,7 @@ public class HudScript : MonoBehaviour
 
         else
         {
-            // The in-game menu object is left unchanged here, so it stays active when no flag is
-            // set.
+            ingameMenuObject.SetActive(false);
             ingameOptionsObject.SetActive(false);
             playerSelectMenuObject.SetActive(false);
             modeSelectMenuObject.SetActive(false);

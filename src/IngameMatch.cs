@@ -345,7 +345,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
                 Debug.LogError("Safetyint triggered");
                 break;
             }
-            if (addedCoins >= amountOfItemsInShop || addedCoins >= tutorialItems.Count)
+            if (addedCoins >= amountOfItemsInShop || (Manager<TutorialManager>.Instance.IsTutorialMode && addedCoins >= tutorialItems.Count))
             {
                 break;
             }
@@ -822,8 +822,10 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
         {
             su.IsReady = false;
             su.deck.ClearCards();
-            su.hand.ClearCards();
+            if (su.hand) // Set on PC, but not set in Mobile
+                su.hand.ClearCards();
         }
+        readyPlayers = 0;
 
         
 
@@ -863,8 +865,8 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 
         Manager<InputHandler>.Instance.inModeSelection = true;
 
-        Manager<InputHandler>.Instance.DelayCoroutine(2);
-        Manager<InputHandler>.Instance.DelayEnter(2);
+        Manager<InputHandler>.Instance.StartCoroutine(Manager<InputHandler>.Instance.DelayCoroutine(2));
+        Manager<InputHandler>.Instance.StartCoroutine(Manager<InputHandler>.Instance.DelayEnter(2));
 
         var steamID = Steamworks.SteamUser.GetSteamID().ToString();
 
@@ -939,9 +941,8 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 
                 pw.gameObject.layer = LayerMask.NameToLayer("Player" + (i + 1));
 
-                if (pw.joystickNumber == 1 && PhotonNetwork.isMasterClient)
+                if (pw.joystickNumber == 1)
                 {
-                    ///Set the wizards if we are the master client
                     photonView.RPC("StartGame", PhotonTargets.AllBuffered);
 
                 }
@@ -956,7 +957,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     /// </summary>
     [PunRPC]
     public void StartGame() {
-        // The counter is never reset in the code shown, so it keeps adding up across calls.
+        // BackToModeSelection sets the counter back to 0 for the next match.
         readyPlayers++;
         if (readyPlayers >= PhotonNetwork.playerList.Length) {
             StartCoroutine(CountDown());

@@ -62,16 +62,15 @@ public class KeyboardInputhandler : Manager<InputHandler>
         enterCheck = Manager<InputHandler>.Instance.enterCheck;
         selectReady = Manager<InputHandler>.Instance.selectReady;
 
-        // Every non-null entry runs the key checks, but actions always go to the first entry's
-        // IInputSelection.
+        // The keyboard is player one's: only the first entry runs the key checks, once a frame, and
+        // its actions go to that entry's IInputSelection.
         foreach (GameObject selectedObj in currentlySelected)
         {
 
             if (selectedObj != null)
             {
                 // Keys come from keyCodeActionDictionarie but actions from
-                // menuKeycodeActionDictionarie, so every key in the first must also exist in the
-                // second or the lookup throws.
+                // menuKeycodeActionDictionarie, so a key that the second lacks is skipped.
                 if (menuInputHandler || ShopActive)
                 {
                     foreach (KeyCode key in keyCodeActionDictionarie.Keys)
@@ -80,11 +79,11 @@ public class KeyboardInputhandler : Manager<InputHandler>
 
                         // Joystick key codes are skipped, so only keyboard and mouse keys act
                         // here.
-                        if (!key.ToString().Contains("Joystick"))
+                        if (!key.ToString().Contains("Joystick") && menuKeycodeActionDictionarie.ContainsKey(key))
                         {
                             // Down, Released and Hold are exclusive per key per frame. After a
-                            // release, further releases are ignored for 0.2 s while enterCheck is
-                            // false.
+                            // release, further releases are ignored for 0.2 s while the input
+                            // handler's enterCheck is false.
                             if (Input.GetKeyDown(localkey))
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Down);
@@ -92,7 +91,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
                             else if (Input.GetKeyUp(localkey) && enterCheck)
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Released);
-                                StartCoroutine(DelayEnter(0.2f));
+                                StartCoroutine(Manager<InputHandler>.Instance.DelayEnter(0.2f));
                             }
                             else if (Input.GetKey(localkey))
                             {
@@ -121,7 +120,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
                             else if (Input.GetKeyUp(localkey) && enterCheck)
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Released);
-                                StartCoroutine(DelayEnter(0.2f));
+                                StartCoroutine(Manager<InputHandler>.Instance.DelayEnter(0.2f));
                             }
                             else if (Input.GetKey(localkey))
                             {
@@ -136,6 +135,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
                 }
             }
             i++;
+            break;
         }
     }
 
@@ -152,7 +152,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
                 for (int i = 0; i < this.currentlySelected.Count; i++)
                 {
                     // The old selection is set back to white before it is replaced.
-                    if (currentlySelected[i].GetComponent<Image>())
+                    if (currentlySelected[i] != null && currentlySelected[i].GetComponent<Image>())
                     {
                         currentlySelected[i].GetComponent<Image>().color = new Color(255, 255, 255, 255);
                     }
@@ -162,7 +162,7 @@ public class KeyboardInputhandler : Manager<InputHandler>
                         currentlySelected[i].GetComponent<Image>().color = new Color(0, 255, 0, 255);
                     }
                 }
-                StartCoroutine(DelayCoroutine(0.2f));
+                StartCoroutine(Manager<InputHandler>.Instance.DelayCoroutine(0.2f));
             }
         }
         else

@@ -26,7 +26,7 @@ public class LookAtMouse : MonoBehaviour {
                 }
                 else
                 {
-                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, speed * (float)PhotonNetwork.time);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, speed * Time.deltaTime);
                 }
             }
         }

@@ -48,8 +48,8 @@ public class OpenCloseRoomUIObject : MonoBehaviour
         else
         {
             disabled = false;
-            // The label resets on every enable, whatever the room's current inviteOnly value is.
-            text.text = "Close Room";
+            // The label follows the room's current inviteOnly value, as Select reads it.
+            text.text = (int)((PhotonNetwork.room as RoomInfo).CustomProperties["inviteOnly"]) == 1 ? "Open Room" : "Close Room";
         }
 
         if (!disabled)

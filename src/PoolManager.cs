@@ -52,7 +52,7 @@ public class PoolManager : Manager<PoolManager> {
 
         foreach (AbilityResult a in AbilityResultPool)
         {
-            if (!a.gameObject.GetActive() && a.name == abilityToGet.name)
+            if (a != null && !a.gameObject.GetActive() && a.name == abilityToGet.name)
             {
                 ability = a;
                 break;

@@ -330,9 +330,11 @@ public class Projectile : AbilityResult
     private void Update()
     {
         lifeTime -= Time.deltaTime;
-        // Whale ignores travel distance and ends only through LifeTime or a terrain trigger.
-        if ((maxTravelDist > 0 && distanceTravelled >= maxTravelDist && name != "Whale(Clone)") || LifeTime <= 0f)
+        // Whale ignores travel distance and ends only through LifeTime or a terrain trigger, and
+        // hits once, as there.
+        if (((maxTravelDist > 0 && distanceTravelled >= maxTravelDist && name != "Whale(Clone)") || LifeTime <= 0f) && !(name == "Whale(Clone)" && hitSomething))
         {
+            hitSomething = true;
             Hit(null);
         }
 
@@ -501,8 +503,9 @@ public class Projectile : AbilityResult
                         // Shields need a DamageOnHit on this projectile; without it this throws.
                         shield.health -= this.GetComponent<DamageOnHit>().DamageAmount;
                         // Remembering the shielded caster stops the OnHit event below and is
-                        // passed to the explosion so it spares that caster.
-                        protectedCaster = shield.Caster;
+                        // passed to the explosion so it spares that caster; a projectile that
+                        // goes through the shield remembers no one.
+                        protectedCaster = shield.thicc ? shield.Caster : null;
                         destroy = shield.thicc;
                         shield.destroy = this.thicc;
                     }
@@ -844,8 +847,8 @@ public class Projectile : AbilityResult
         if (instantHit)
         {
             Ray ray = new Ray(transform.position, (targetPos - transform.position));
-            // maxTravelDist is not set in this path, so the sweep length is whatever the last
-            // flight left behind, zero on a fresh object.
+            // The sweep reaches the target, as in InitWithTarget.
+            maxTravelDist = Vector3.Distance(transform.position, targetPos);
             if (Physics.SphereCast(ray, GetComponent<SphereCollider>().radius, out var hit, maxTravelDist))
             {
                 transform.position = hit.point;

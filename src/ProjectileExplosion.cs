@@ -35,10 +35,10 @@ public class ProjectileExplosion : ProjectileHitEffect
         // The push range scales with the visual size so the falloff matches the explosion's size.
         transform.localScale *= IngameMatch.Mutators.ProjectileExplosionSizeMult;
         maxPushRange *= IngameMatch.Mutators.ProjectileExplosionSizeMult;
-        if (delayedEffect != null)
+        // Only the owner spawns the delayed effect on the network, so one copy reaches every
+        // client.
+        if (delayedEffect != null && GetComponent<PhotonView>().isMine)
         {
-            // The delayed effect is spawned on the network by every client running Start, not only
-            // the owner.
             GameObject damageProtect = PhotonNetwork.Instantiate(delayedEffect.name, this.transform.position, this.transform.rotation, 0);
         }
     }

@@ -144,7 +144,7 @@ public class ResolutionChangeScript : MonoBehaviour
 			fullScreen = false;
 		}
 		Screen.SetResolution(selectedResolution.width, selectedResolution.height, fullScreen);
-		previousRes.SelectedResolution = Screen.currentResolution;
+		previousRes.SelectedResolution = selectedResolution;
 	}
 
 

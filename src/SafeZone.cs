@@ -9,7 +9,8 @@ public class SafeZone : MonoBehaviour
 	
 	private void Update()
 	{
-		if (PhotonNetwork.inRoom)
+		// Only the master sends the damage, which reaches every client.
+		if (PhotonNetwork.inRoom && PhotonNetwork.isMasterClient)
 		{
 			// Iterates over a copy because dead or destroyed wizards are removed from the list
 			// inside the loop.
@@ -33,18 +34,18 @@ public class SafeZone : MonoBehaviour
 	private void OnTriggerExit(Collider other)
 	{
 		Wizard wizard = other.GetComponent<Wizard>();
-		if (wizard)
+		if (wizard && !playersOutside.Contains(wizard))
 		{
-			playersOutside.Remove(wizard);
+			playersOutside.Add(wizard);
 		}
 	}
 	
 	private void OnTriggerEnter(Collider other)
 	{
 		Wizard wizard = other.GetComponent<Wizard>();
-		if (wizard && !playersOutside.Contains(wizard))
+		if (wizard)
 		{
-			playersOutside.Add(wizard);
+			playersOutside.Remove(wizard);
 		}
 	}
 }

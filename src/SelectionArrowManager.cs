@@ -17,8 +17,8 @@ public class SelectionArrowManager : Manager<SelectionArrowManager>
     public List<GameObject> P4Arrows = new List<GameObject>();
     public void SetupArrows(int PlayerNumber)
     {
-        // Only the calling player's list is cleared, but arrows for every player are added below.
-        // AddArrowsToList skips duplicates, so calling this again does not grow the other lists.
+        // The calling player's list is cleared, and so is each list refilled below, so no list
+        // keeps the arrows of a wizard that is gone.
         ClearArrows(PlayerNumber);
 
         // A player without a wizard is logged and skipped, and their list stays as it was.
@@ -26,6 +26,7 @@ public class SelectionArrowManager : Manager<SelectionArrowManager>
         {
             if(playerPun.wizard != null)
             {
+                ClearArrows(playerPun.playerNumber);
                 // Passing true includes inactive children, so arrows that were turned off before
                 // are still found.
                 foreach(Outline selectionArrow in playerPun.wizard.GetComponentsInChildren<Outline>(true))

@@ -137,9 +137,8 @@ public class ShopManager : Manager<ShopManager>
     [PunRPC]
 	public void GiveSomeCardsRPC(int indexOfShopUser){
 
-		// Indexes Users by playerIndex, which holds only if the list order matches the player
-		// indices.
-		ShopUser e = Users[indexOfShopUser];
+		// Looks the user up by playerIndex, as the list holds only the players in the match.
+		ShopUser e = GetUser(indexOfShopUser + 1);
 		StartCoroutine(GiveSomeCards(e));
 		
 	}
@@ -397,8 +396,10 @@ public class ShopManager : Manager<ShopManager>
             CrystalHandler.Instance.crystalHelpers[user.playerIndex].Buying();
             user.SetActivePart(ShopPart3D.Hand);
 		}
-        // Closing the shop draws cards again for the following phase.
-        IndividualShop();
+        // Closing the shop draws cards again for the following phase; the master deals them, as in
+        // SetUpShop.
+        if (PhotonNetwork.isMasterClient)
+            IndividualShop();
     }
 
 	public void ResetShop()

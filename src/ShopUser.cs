@@ -70,7 +70,8 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
     private void Start()
     {
         Debug.Log(playerIndex);
-        player = IngameMatch.GetPlayer(playerIndex + 1).wizard;
+        PlayerPun playerPun = IngameMatch.GetPlayer(playerIndex + 1);
+        player = playerPun != null ? playerPun.wizard : null;
         if (player == null)
         {
             gameObject.SetActive(false);
@@ -733,6 +734,9 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
                 return;
             }
             selectedCard = player.cardsCurrentlyBinded[selectedCardIndex];
+            // As in InputSpell, the card is first cleared from its old slot.
+            player.activeAbilities[selectedCardIndex] = null;
+            player.cardsCurrentlyBinded[selectedCardIndex] = null;
         }
        if (selectedCard != null)
         {

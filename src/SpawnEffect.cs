@@ -47,7 +47,8 @@ public class SpawnEffect : AbilityResult
 
 			// Ownership is handed to the caster before activation so the spawned ability acts for
 			// that player.
-			holder.GetComponent<PhotonView>().TransferOwnership(thisCaster.pw.ownerId);
+			if (thisCaster != null)
+				holder.GetComponent<PhotonView>().TransferOwnership(thisCaster.pw.ownerId);
 
 			holder.SetActive(true);
 

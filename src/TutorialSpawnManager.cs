@@ -54,10 +54,10 @@ public class TutorialSpawnManager : Manager<TutorialSpawnManager>
     public void StopSpawning()
     {
         spawn = false;
-        // Destroy removes the enemy only locally, not the networked copies.
+        // PhotonNetwork.Destroy removes the networked copies too.
         if (spawnedVoidling != null)
         {
-            Destroy(spawnedVoidling.gameObject);
+            PhotonNetwork.Destroy(spawnedVoidling.gameObject);
         }
     }
 }

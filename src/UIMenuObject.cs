@@ -336,8 +336,8 @@ public class UIMenuObject : MonoBehaviour, IInputSelection
             Manager<InputHandler>.Instance.MouseHover = false;
             nextMenu.SetActive(true);
             // The hover check waits 0.15 seconds so the newly shown menu has been laid out before
-            // raycasting against it.
-            StartCoroutine(nextMenu.GetComponentInChildren<Button>().GetComponent<UIMenuObject>().CheckIfMouseIsHovering());
+            // raycasting against it. It runs on the input handler, as this menu is hidden below.
+            Manager<InputHandler>.Instance.StartCoroutine(nextMenu.GetComponentInChildren<Button>().GetComponent<UIMenuObject>().CheckIfMouseIsHovering());
             Manager<InputHandler>.Instance.SwitchSelectionClick(nextMenu.GetComponentInChildren<Button>().gameObject, 1);
             currentMenu.SetActive(false);
             Manager<InputHandler>.Instance.StartCoroutine(Manager<InputHandler>.Instance.DelayCoroutine(0.2f));           

@@ -98,7 +98,8 @@ public class UIModeSelection : MonoBehaviour
     public void OnEnable()
     {
 
-        if (description != null)
+        // Once a mode is chosen, its description stays.
+        if (description != null && !ModeChanged)
         {
             description.text = SelectGameMode.Description;
         }

@@ -192,7 +192,8 @@ public class UserInputHandler : MonoBehaviour {
 			val = -val;
 		
 		// handle drop-ins (trigger rests at -1)
-		val = Mathf.Max(val, axisDeadzone);
+		if (val < axisDeadzone)
+			val = 0;
 		
 		c.HandleSingleAxis(p, Mathf.Clamp(val, 0, 1));
 	}

@@ -21,8 +21,11 @@ public class VolumeChangerScript : MonoBehaviour
             uiMenuObject.InputLeftEvent += LeftDisplay;
             uiMenuObject.InputRightEvent += RightDisplay;
         }
-        // The slider is taken from this same object, overriding any slider set in the inspector.
-        volumeSlider = GetComponent<Slider>();
+        // Without a slider set in the inspector, the one on this same object is taken.
+        if (volumeSlider == null)
+        {
+            volumeSlider = GetComponent<Slider>();
+        }
     }
 
     public void VolumeSliderChanged(float newVolume)

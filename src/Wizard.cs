@@ -455,6 +455,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
     public void ResetWizard()
     {
         lastDamager = null;
+        goldGiven = false;
         Slippery = false; //makes sure the wizard lands
         gameObject.layer = LayerMask.NameToLayer("Player" + playerNumber);
         menuMoveToTarget = false;
@@ -719,7 +720,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                 switch (chargingAbility.ChargeMode)
                 {
                     case AbilityChargeMode.Position:
-                        ChargeMarker.transform.rotation = Quaternion.Euler(new Vector3(90, ChargeMarker.transform.rotation.y, ChargeMarker.transform.rotation.z));
+                        ChargeMarker.transform.rotation = Quaternion.Euler(new Vector3(90, ChargeMarker.transform.eulerAngles.y, ChargeMarker.transform.eulerAngles.z));
                         break;
                     case AbilityChargeMode.Power:
                         ChargeMarker.transform.rotation = Quaternion.LookRotation(transform.forward);
@@ -1156,6 +1157,8 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                 }
                 direction = direction.normalized;
                 rb.AddForce(direction * curPushStrength * strengthMult * IngameMatch.Mutators.PushMult, ForceMode.VelocityChange);
+                // Each push makes the next one stronger, until Revive.
+                curPushStrength += pushStrengthIncrease * strengthIncreaseMult;
             }
         }
     }

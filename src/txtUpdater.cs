@@ -23,5 +23,6 @@ public class txtUpdater : MonoBehaviour {
             // Yields once per line, so each line shows up one frame after the one before.
             yield return 0;
         }
+        web.Dispose();
     }
 }

@@ -53,9 +53,12 @@ public class MatchTests
         Wizard blue = Scene.Player(2).wizard;
         int zones = Manager<ZapSafeZoneHandler>.Instance.allZones.Count;
         Vector3 redAt = red.transform.position;
+        float push = red.curPushStrength;
 
         Scene.Run(Scene.BlueCasts);
         Assert.Same(blue, red.LastDamagerWizard);
+        // Each push makes the next one stronger.
+        Assert.True(red.curPushStrength > push);
         Assert.True(((UnityEngine.UI.Image)red.Get("healthBar")).fillAmount < 1);
         Assert.True(Vector3.Distance(redAt, red.transform.position) > 0.5f);
 

@@ -41,6 +41,7 @@ public class OlderMenusTests
         Scene.Run(Key("UpArrow") + Key("Return") + "wait 0.5");
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<UserInputHandler>());
         Assert.False(UnityEngine.Object.FindObjectOfType<KeyboardInputhandler>().enabled);
+        Assert.DoesNotContain("Collection was modified", Scene.Output);
     }
 
     // Start twice on the first pad: the match starts, and the shop is dealt.

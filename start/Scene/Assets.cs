@@ -15,8 +15,7 @@ public static partial class GameScene
     public static Item StartSpellItem;
 
     /// <summary>
-    /// IngameMatch's tutorialItems: the tutorial's shop deals them in this order. Outside the
-    /// tutorial the shop deals as many spells as this list holds, so it holds as many as Items.
+    /// IngameMatch's tutorialItems: the tutorial's shop deals them in this order.
     /// </summary>
     public static List<Item> TutorialItems;
 
