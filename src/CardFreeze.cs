@@ -22,7 +22,7 @@ public class CardFreeze : MonoBehaviour
     void Update()
     {
         // Already frozen, nothing more to do until something clears the constraints.
-        if (rb.constraints == (RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ))
+        if (rb.constraints == RigidbodyConstraints.FreezeAll)
         {
             return;
         }
@@ -33,7 +33,7 @@ public class CardFreeze : MonoBehaviour
             timer -= Time.deltaTime;
             if (timer <= 0)
             {
-                rb.constraints = (RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ);
+                rb.constraints = RigidbodyConstraints.FreezeAll;
                 timer = timeToFreeze;
             }
         }

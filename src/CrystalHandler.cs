@@ -19,7 +19,7 @@ public class CrystalHandler : Manager<CrystalHandler>
             crystalHelpers.AddRange(FindObjectsOfType<CrystalHelper>());
             // Sorted by GameObject name with culture-aware string comparison, so the order does
             // not depend on what FindObjectsOfType returns; "Crystal10" sorts before "Crystal2".
-            crystalHelpers.Sort((x,y)=>x.gameObject.name.ToString().CompareTo(y.gameObject.name.ToString()));
+            crystalHelpers.Sort((x,y)=>x.gameObject.name.CompareTo(y.gameObject.name));
         }
     }
 

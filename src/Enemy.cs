@@ -117,11 +117,11 @@ public class Enemy : MonoBehaviour, IHealth
             
             if (index > IngameMatch.AllAvailableItems.Count - 1 || index < 0)
             {
-                actuallyCastingThisSpell = PhotonNetwork.Instantiate(IngameMatch.StartSpell.AbilityPrefab.name, transform.transform.position, transform.rotation, 0).GetComponent<Ability>();
+                actuallyCastingThisSpell = PhotonNetwork.Instantiate(IngameMatch.StartSpell.AbilityPrefab.name, transform.position, transform.rotation, 0).GetComponent<Ability>();
             }
             else
             {
-                actuallyCastingThisSpell = PhotonNetwork.Instantiate(IngameMatch.AllAvailableItems[index].AbilityPrefab.name, transform.transform.position, transform.rotation, 0).GetComponent<Ability>();
+                actuallyCastingThisSpell = PhotonNetwork.Instantiate(IngameMatch.AllAvailableItems[index].AbilityPrefab.name, transform.position, transform.rotation, 0).GetComponent<Ability>();
             }
             actuallyCastingThisSpell.Init(null, index);
         }

@@ -18,7 +18,7 @@ public class HatSelectionArrowMouseClick : MonoBehaviour
 
     public void HatSelection()
     {
-        Wizard wizard = (Wizard)GetComponentInParent<Wizard>();
+        Wizard wizard = GetComponentInParent<Wizard>();
         // Only the local instance acts, so remote copies of this wizard ignore the click.
         if (wizard.pw.isMine)
         {
@@ -28,7 +28,7 @@ public class HatSelectionArrowMouseClick : MonoBehaviour
                 {
                     // Any other device bound to this player number makes the click do nothing.
                     if (rpc.RewiredID == 0)
-                         ((Component)PunBehaviourManager<SelectionManager>.Instance).GetComponent<WizardHatSelection>().ChangeItemInSelectedCategori(_catergory, _direction, wizard.PlayerNumber);
+                         PunBehaviourManager<SelectionManager>.Instance.GetComponent<WizardHatSelection>().ChangeItemInSelectedCategori(_catergory, _direction, wizard.PlayerNumber);
                     // Stops after the first connecter with a matching player number, whether or
                     // not it acted.
                     return;

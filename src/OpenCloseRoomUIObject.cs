@@ -49,7 +49,7 @@ public class OpenCloseRoomUIObject : MonoBehaviour
         {
             disabled = false;
             // The label follows the room's current inviteOnly value, as Select reads it.
-            text.text = (int)((PhotonNetwork.room as RoomInfo).CustomProperties["inviteOnly"]) == 1 ? "Open Room" : "Close Room";
+            text.text = (int)(PhotonNetwork.room.CustomProperties["inviteOnly"]) == 1 ? "Open Room" : "Close Room";
         }
 
         if (!disabled)
@@ -101,9 +101,9 @@ public class OpenCloseRoomUIObject : MonoBehaviour
         {
             // "inviteOnly" must be an int 1 or 0; the cast throws if it is missing or of another
             // type. A value of 1 opens the room, anything else closes it.
-            if ((int)((PhotonNetwork.room as RoomInfo).CustomProperties["inviteOnly"]) == 1)
+            if ((int)(PhotonNetwork.room.CustomProperties["inviteOnly"]) == 1)
             {
-                Hashtable props = new Hashtable() { { "inviteOnly", (int)(0) } };
+                Hashtable props = new Hashtable() { { "inviteOnly", 0 } };
                 // Room custom properties are shared with every client in the room.
                 PhotonNetwork.room.SetCustomProperties(props);
                 Manager<Announcer>.Instance.Announce("Room is open!");
@@ -111,7 +111,7 @@ public class OpenCloseRoomUIObject : MonoBehaviour
             }
             else
             {
-                Hashtable props = new Hashtable() { { "inviteOnly", (int)(1) } };
+                Hashtable props = new Hashtable() { { "inviteOnly", 1 } };
                 PhotonNetwork.room.SetCustomProperties(props);
                 Manager<Announcer>.Instance.Announce("Room is closed!");
                 text.text = "Open Room";

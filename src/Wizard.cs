@@ -362,7 +362,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
         RouletteAbilities();
         if (actualTransform == null)
         {
-            actualTransform = GetComponentInChildren<PhotonAnimatorView>().gameObject.transform;
+            actualTransform = GetComponentInChildren<PhotonAnimatorView>().transform;
         }
         selectReady = true;
         ChargeMarker = powerMarkerPrefab;
@@ -689,15 +689,15 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                     {
                         targettingLine.On = false;
                     }
-                    if (!GameObjectExtensions.GetActive(ChargeMarker.gameObject))
+                    if (!GameObjectExtensions.GetActive(ChargeMarker))
                     {
                         ChargeMarker = positionMarkerPrefab;
-                        ChargeMarker.gameObject.SetActive(true);
+                        ChargeMarker.SetActive(true);
                     }
                     break;
 
                 case AbilityChargeMode.Power:
-                    targettingLine.Target = transform.position + transform.forward * Mathf.SmoothStep(0, 4, curCharge * 1f);
+                    targettingLine.Target = transform.position + transform.forward * Mathf.SmoothStep(0, 4, curCharge);
                     targettingLine.AnimSpd = (curCharge * 40);
 
                     if (!targettingLine.On)
@@ -1318,9 +1318,9 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
 
             chargingIndex = NONE_CHARGING;
 
-            if (GameObjectExtensions.GetActive(ChargeMarker.gameObject))
+            if (GameObjectExtensions.GetActive(ChargeMarker))
             {
-                ChargeMarker.gameObject.SetActive(false);
+                ChargeMarker.SetActive(false);
             }
             StartCoroutine(StopCastingParticles());
 

@@ -190,14 +190,14 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
                         {
                             if (PhotonNetwork.connectedAndReady)
                             {
-                                GetComponent<PhotonView>().RPC("SetEmittersActive", PhotonTargets.AllBuffered, this.innerZones.IndexOf(innerList[i].gameObject));
+                                GetComponent<PhotonView>().RPC("SetEmittersActive", PhotonTargets.AllBuffered, this.innerZones.IndexOf(innerList[i]));
                                 innerList[i].GetComponent<PhotonView>().RPC("DisableRPC", PhotonTargets.AllBuffered, waitTimeBeforeDetonation);
                             }
                             else
                             {
                                 // Offline, the emitter and the fade are applied on this client
                                 // directly.
-                                SafeZone.GetComponent<ZapSafeZone>().allEmitters[this.innerZones.IndexOf(innerList[i].gameObject)].SetActive(true);
+                                SafeZone.GetComponent<ZapSafeZone>().allEmitters[this.innerZones.IndexOf(innerList[i])].SetActive(true);
                                 StartCoroutine(innerList[i].GetComponent<ZapSafeZone>().Disable(waitTimeBeforeDetonation));
                             }
 
