@@ -631,8 +631,7 @@ public class Enemy : MonoBehaviour, IHealth
         // owner only.
         GetComponent<Collider>().enabled = false;
 
-        Rigidbody re = GetComponent<Rigidbody>();
-        re.constraints = RigidbodyConstraints.FreezeRotation;
+        GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
         yield return new WaitForSeconds(4f);
         if (pw.isMine)
         {

@@ -325,7 +325,6 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     /// </summary>
     void AddSpellsToShopPart2()
     {
-        bool safeBool = true;
         int safeInt = 0;
         int addedCoins = 0;
 
@@ -335,7 +334,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
         List<Item> allAvailableItems = new List<Item>();
         allAvailableItems.AddRange(this.allAvailableItems);
 
-        while (safeBool)
+        while (true)
         {
             safeInt++;
             // Hard cap on iterations so the loop cannot spin forever when no new spell can be
@@ -1267,13 +1266,9 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 
 
     public Item GetRandomSpell() {
-        Item randomSpell = null;
-
         // Range with int bounds excludes the upper bound, so any index is valid; an empty list
         // throws here.
-        int randomInt = UnityEngine.Random.Range(0, AllAvailableItems.Count);
-        randomSpell = AllAvailableItems[randomInt];
-        return randomSpell;
+        return AllAvailableItems[UnityEngine.Random.Range(0, AllAvailableItems.Count)];
     }
 
     void DestroyAllObjects()

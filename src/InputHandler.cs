@@ -441,12 +441,11 @@ public class InputHandler : Manager<InputHandler>
                         if (code.ToString().Contains("Joystick"))
                         {
                             // create a new keyCode to detect joystick inputs based on ID
-                            string debugString = code.ToString();
                             // Builds the per-player joystick KeyCode by putting the player number
                             // after the "k" of "Joystick". Example: JoystickButton0 for player 2
                             // becomes "Joystick" + "2" + "Button0" = Joystick2Button0. Enum.Parse
                             // throws if the result is not a KeyCode name.
-                            string[] subString = debugString.Split('k');
+                            string[] subString = code.ToString().Split('k');
                             newKeyCode = (KeyCode)Enum.Parse(typeof(KeyCode), subString[0] + "k" + playerCount + subString[1]);
                         }
                         // if the keycode isnt a joystick input ignore ID check and simply evaluate the new action
@@ -560,8 +559,7 @@ public class InputHandler : Manager<InputHandler>
                         if (code.ToString().Contains("Joystick"))
                         {
                             // create a new keyCode to detect joystick inputs based on ID
-                            string debugString = code.ToString();
-                            string[] subString = debugString.Split('k');
+                            string[] subString = code.ToString().Split('k');
                             newKeyCode = (KeyCode)Enum.Parse(typeof(KeyCode), subString[0] + "k" + playerCount + subString[1]);
                         }
                         // if the keycode isnt a joystick input ignore ID check and simply evaluate the new action
@@ -620,8 +618,7 @@ public class InputHandler : Manager<InputHandler>
                         if (code.ToString().Contains("Joystick"))
                         {
                             // create a new keyCode to detect joystick inputs based on ID
-                            string debugString = code.ToString();
-                            string[] subString = debugString.Split('k');
+                            string[] subString = code.ToString().Split('k');
                             newKeyCode = (KeyCode)Enum.Parse(typeof(KeyCode), subString[0] + "k" + playerCount + subString[1]);
                         }
                         // if the keycode isnt a joystick input ignore ID check and simply evaluate the new action

@@ -55,7 +55,6 @@ public class KeyboardInputhandler : Manager<InputHandler>
         {
             this.enabled = false;
         }
-        int i = 1;
 
         // These are re-read every frame, so the manager's values decide the checks below.
         menuInputHandler = Manager<InputHandler>.Instance.MenuInputHandler;
@@ -75,8 +74,6 @@ public class KeyboardInputhandler : Manager<InputHandler>
                 {
                     foreach (KeyCode key in keyCodeActionDictionarie.Keys)
                     {
-                        KeyCode localkey = key;
-
                         // Joystick key codes are skipped, so only keyboard and mouse keys act
                         // here.
                         if (!key.ToString().Contains("Joystick") && menuKeycodeActionDictionarie.ContainsKey(key))
@@ -84,16 +81,16 @@ public class KeyboardInputhandler : Manager<InputHandler>
                             // Down, Released and Hold are exclusive per key per frame. After a
                             // release, further releases are ignored for 0.2 s while the input
                             // handler's enterCheck is false.
-                            if (Input.GetKeyDown(localkey))
+                            if (Input.GetKeyDown(key))
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Down);
                             }
-                            else if (Input.GetKeyUp(localkey) && enterCheck)
+                            else if (Input.GetKeyUp(key) && enterCheck)
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Released);
                                 StartCoroutine(Manager<InputHandler>.Instance.DelayEnter(0.2f));
                             }
-                            else if (Input.GetKey(localkey))
+                            else if (Input.GetKey(key))
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(menuKeycodeActionDictionarie[key], 1, ButtonState.Hold);
                             }
@@ -110,19 +107,18 @@ public class KeyboardInputhandler : Manager<InputHandler>
                 {
                     foreach (KeyCode key in keyCodeActionDictionarie.Keys)
                     {
-                        KeyCode localkey = key;
                         if (!key.ToString().Contains("Joystick"))
                         {
-                            if (Input.GetKeyDown(localkey))
+                            if (Input.GetKeyDown(key))
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Down);
                             }
-                            else if (Input.GetKeyUp(localkey) && enterCheck)
+                            else if (Input.GetKeyUp(key) && enterCheck)
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Released);
                                 StartCoroutine(Manager<InputHandler>.Instance.DelayEnter(0.2f));
                             }
-                            else if (Input.GetKey(localkey))
+                            else if (Input.GetKey(key))
                             {
                                 currentlySelected[0].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[key], 1, ButtonState.Hold);
                             }
@@ -134,7 +130,6 @@ public class KeyboardInputhandler : Manager<InputHandler>
                     }
                 }
             }
-            i++;
             break;
         }
     }

@@ -686,11 +686,10 @@ public class Projectile : AbilityResult
     [PunRPC]
     public void Reflected(Vector3 forwardPos, int ownerID)
     {
-        Vector3 tempVar = forwardPos;
         GetComponent<PhotonView>().TransferOwnership(ownerID);
         // Speed is rebuilt from the stored start power, so a reflected shot flies as fast as a
         // charged one.
-        velocity = tempVar.normalized * (speed * IngameMatch.Mutators.ProjectileSpeedMult + powerSpeedChange * startPower);
+        velocity = forwardPos.normalized * (speed * IngameMatch.Mutators.ProjectileSpeedMult + powerSpeedChange * startPower);
         LifeTime = startLifeTime;
         // Layer 0 lets the reflected projectile hit its original caster straight away.
         gameObject.layer = 0;

@@ -39,7 +39,7 @@ public class ProjectileExplosion : ProjectileHitEffect
         // client.
         if (delayedEffect != null && GetComponent<PhotonView>().isMine)
         {
-            GameObject damageProtect = PhotonNetwork.Instantiate(delayedEffect.name, this.transform.position, this.transform.rotation, 0);
+            PhotonNetwork.Instantiate(delayedEffect.name, this.transform.position, this.transform.rotation, 0);
         }
     }
 

@@ -337,8 +337,7 @@ public class ShopManager : Manager<ShopManager>
 				return users[i];
 		}
 
-		var del =  GetComponentsInChildren<ShopUser>(true);
-		foreach (ShopUser user in del) {
+		foreach (ShopUser user in GetComponentsInChildren<ShopUser>(true)) {
 			if(!users.Contains(user))
 				users.Add(user);
 		}

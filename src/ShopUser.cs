@@ -127,11 +127,9 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
             }
             if (isPlayerMouse)
             {
-                Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hInfo1, Mathf.Infinity, LayerMask.GetMask("ShopCursor")))
                 {
-                    Vector3 newMousePos = (hInfo1.point);
-                    selectionMarker.transform.position = (newMousePos);
+                    selectionMarker.transform.position = hInfo1.point;
                 }
             }
             // The marker's world position is turned into a screen point and then back into a ray.
@@ -139,8 +137,7 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
             // stick. If nothing is hit, selectedCard keeps its last value.
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(selectionMarker.transform.position)), out hInfo1, Mathf.Infinity, LayerMask.GetMask("Default", "Terrain", "Cards")))
             {
-                Transform t1 = hInfo1.transform;
-                selectedCard = t1.GetComponentInParent<Card>();
+                selectedCard = hInfo1.transform.GetComponentInParent<Card>();
             }
         }
         ReturnFillToZero();
@@ -884,10 +881,6 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
            input.y > Manager<InputHandler>.Instance.axisDeadZone |
            input.y < -Manager<InputHandler>.Instance.axisDeadZone))
         {
-            Vector3 cameraPos = new Vector3(input.x, 0, -input.y);
-
-            cameraPos = Vector3.ClampMagnitude(cameraPos, 1);
-
             target.Target = input;
         }
         else

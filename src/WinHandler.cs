@@ -155,8 +155,7 @@ public class WinHandler : Manager<WinHandler>
 
 			if(player != playerWinner)
 			{
-				Wizard wizp = player.wizard;
-				wizp.animator.SetBool("Death", false);
+				player.wizard.animator.SetBool("Death", false);
 			}
 			else if (player == playerWinner)
 			{

@@ -15,11 +15,9 @@ public class txtUpdater : MonoBehaviour {
         yield return web;
         // Lines are split on '\n' only; a '\r' from CRLF data stays at the end of each line.
         string[] txtLines = web.text.Split(new char[] { '\n'});
-        foreach(string s in txtLines){
-            string line = s;
+        foreach(string line in txtLines){
             Debug.Log(line);
-            Text txtOutput = GetComponent<Text>();
-            txtOutput.text += line + "\n";
+            GetComponent<Text>().text += line + "\n";
             // Yields once per line, so each line shows up one frame after the one before.
             yield return 0;
         }
