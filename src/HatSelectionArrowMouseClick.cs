@@ -22,12 +22,12 @@ public class HatSelectionArrowMouseClick : MonoBehaviour
         // Only the local instance acts, so remote copies of this wizard ignore the click.
         if (wizard.pw.isMine)
         {
-            foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+            foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
             {
-                if (rpc.PlayerNumber == wizard.PlayerNumber)
+                if (connecter.PlayerNumber == wizard.PlayerNumber)
                 {
                     // Any other device bound to this player number makes the click do nothing.
-                    if (rpc.RewiredID == 0)
+                    if (connecter.RewiredID == 0)
                          PunBehaviourManager<SelectionManager>.Instance.GetComponent<WizardHatSelection>().ChangeItemInSelectedCategori(_catergory, _direction, wizard.PlayerNumber);
                     // Stops after the first connecter with a matching player number, whether or
                     // not it acted.

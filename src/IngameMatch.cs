@@ -315,7 +315,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
         // The list is emptied on every client, but only the master picks new spells; the others
         // refill it from the AddSpellToShop RPCs.
         if (PhotonNetwork.isMasterClient)
-            AddSpellsToShopPart2();
+            PickSpellsForShop();
     }
 
     /// <summary>
@@ -323,10 +323,10 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     /// index in the serialized allAvailableItems field, so every client must hold that list in the
     /// same order.
     /// </summary>
-    void AddSpellsToShopPart2()
+    void PickSpellsForShop()
     {
         int safeInt = 0;
-        int addedCoins = 0;
+        int addedItems = 0;
 
         // Picks are drawn from this local copy and removed from it, so the random branch cannot
         // pick the same spell twice; the field itself stays whole so the sent indices keep
@@ -344,7 +344,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
                 Debug.LogError("Safetyint triggered");
                 break;
             }
-            if (addedCoins >= amountOfItemsInShop || (Manager<TutorialManager>.Instance.IsTutorialMode && addedCoins >= tutorialItems.Count))
+            if (addedItems >= amountOfItemsInShop || (Manager<TutorialManager>.Instance.IsTutorialMode && addedItems >= tutorialItems.Count))
             {
                 break;
             }
@@ -352,7 +352,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
 
             if (Manager<TutorialManager>.Instance.IsTutorialMode)
             {
-                tempItem = tutorialItems[addedCoins];
+                tempItem = tutorialItems[addedItems];
             } else
             {
                 tempItem = allAvailableItems[UnityEngine.Random.Range(0, allAvailableItems.Count())];
@@ -364,7 +364,7 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
                 // Others only; the master adds the item to its own list on the next line.
                 GetComponent<PhotonView>().RPC("AddSpellToShop", PhotonTargets.Others, this.allAvailableItems.IndexOf(tempItem));
                 availableItems.Add(tempItem);
-                addedCoins++;
+                addedItems++;
                 allAvailableItems.Remove(tempItem);
             }
         }
@@ -572,10 +572,10 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
                             Manager<ZapSafeZoneHandler>.Instance.isDecreasing = false;
                         }
 
-                        foreach (PlayerPun aZs in players)
+                        foreach (PlayerPun pp in players)
                         {
-                            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(aZs.wizard);
-                            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(aZs.wizard);
+                            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(pp.wizard);
+                            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(pp.wizard);
                         }
                     }
                 }
@@ -657,10 +657,10 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
                             Manager<ZapSafeZoneHandler>.Instance.isDecreasing = false;
                         }
 
-                        foreach (PlayerPun aZs in players)
+                        foreach (PlayerPun pp in players)
                         {
-                            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(aZs.wizard);
-                            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(aZs.wizard);
+                            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(pp.wizard);
+                            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(pp.wizard);
                         }
                     }
                 }
@@ -712,9 +712,9 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     {
         Manager<ZapSafeZoneHandler>.Instance.EnableHealthbar(false);
         Manager<MenuHandlerPlaceholder>.Instance.MenuCursor.SetActive(false);
-        foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+        foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
         {
-            if (rpc.RewiredID == 0)
+            if (connecter.RewiredID == 0)
             {
                 Manager<MenuHandlerPlaceholder>.Instance.MenuCursor.SetActive(true);
             }
@@ -790,27 +790,27 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
             Manager<ZapSafeZoneHandler>.Instance.isDecreasing = false;
         }
 
-        foreach (PlayerPun aZs in players)
+        foreach (PlayerPun pp in players)
         {
-            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(aZs.wizard);
-            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(aZs.wizard);
+            Manager<ZapSafeZoneHandler>.Instance.SafeZone.GetComponent<ZapSafeZone>().localWizards.Add(pp.wizard);
+            Manager<ZapSafeZoneHandler>.Instance.wizards.Add(pp.wizard);
 
 
             // Maps the network player number to this machine's local controller slot; -1 means it
             // is not a local player, and the slot is then left unchanged.
             int localNum = -1;
-            foreach(RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+            foreach(RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
             {
-                if (rpc.PlayerNumber == aZs.playerNumber)
+                if (connecter.PlayerNumber == pp.playerNumber)
                 {
-                    localNum = rpc.LocalNumber;
+                    localNum = connecter.LocalNumber;
                 }
 
             }
 
             if (Manager<InputHandler>.Instance.currentlySelected.Count > localNum && localNum >= 0)
             {
-                Manager<InputHandler>.Instance.currentlySelected[localNum] = aZs.wizard.gameObject;
+                Manager<InputHandler>.Instance.currentlySelected[localNum] = pp.wizard.gameObject;
             } else
             {
                 Debug.LogError("PlayerNumber is out of index " + localNum);
@@ -844,13 +844,13 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
             Manager<InputHandler>.Instance.currentlySelected[0] = Manager<MenuHandlerPlaceholder>.Instance.gameModeSelection.GetComponentInChildren<UIMenuObject>().gameObject;
         }
 
-        foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+        foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
         {
-            if (rpc.RewiredID == 0)
+            if (connecter.RewiredID == 0)
             {
                 foreach (PlayerPun p in players)
                 {
-                    if (p.wizard.PlayerNumber == rpc.PlayerNumber)
+                    if (p.wizard.PlayerNumber == connecter.PlayerNumber)
                     {
                         p.wizard.usingMouse = false;
                         p.wizard.Move = Vector3.zero;
@@ -994,16 +994,16 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     }
 
     [PunRPC]
-    void SpawnWizard(  int Playerid, int shipID ) {
+    void SpawnWizard(  int playerViewID, int wizardViewID ) {
         PlayerPun player = null;
         foreach( PlayerPun pw in FindObjectsOfType<PlayerPun>() ) {
-            if( pw.GetComponent<PhotonView>().viewID == Playerid ) {
+            if( pw.GetComponent<PhotonView>().viewID == playerViewID ) {
                 player = pw;
             }
         }
         if( player != null ) {
             foreach( Wizard ws in FindObjectsOfType<Wizard>() ) {
-                if( ws.GetComponent<PhotonView>().viewID == shipID ) {
+                if( ws.GetComponent<PhotonView>().viewID == wizardViewID ) {
                     player.wizard = ws;
                 }
             }
@@ -1095,17 +1095,17 @@ public class IngameMatch : PunBehaviourManager<IngameMatch> {
     void UnloadShop() {
         isInShop = false;
 
-        bool amIRewired = false;
-        foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+        bool keyboardConnected = false;
+        foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
         {
-            if (rpc.RewiredID == 0)
+            if (connecter.RewiredID == 0)
             {
-                amIRewired = true;
+                keyboardConnected = true;
                 break;
             }
         }
 
-        if(amIRewired)
+        if(keyboardConnected)
         Manager<MenuHandlerPlaceholder>.Instance.MenuCursor.SetActive(true);
         // BattleStart is likewise called without a null check.
         BattleStart();

@@ -890,30 +890,30 @@ public class InputHandler : Manager<InputHandler>
         {
             // Outside the main menu, the slot must exist in currentlySelected and be non-null. The
             // player number passed on is the one-based slot + 1.
-            int playercount = GetLocalPlayerNumber(player);
+            int localNumber = GetLocalPlayerNumber(player);
 
-            if (playercount >= 0 && currentlySelected[playercount] != null)
+            if (localNumber >= 0 && currentlySelected[localNumber] != null)
             {
                 if (keyCodeActionDictionarie.ContainsKey(keyCode))
                 { 
-                    if (currentlySelected[playercount].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[keyCode], 
-                        playercount + 1, buttonState))
+                    if (currentlySelected[localNumber].GetComponent<IInputSelection>().DoAction(keyCodeActionDictionarie[keyCode], 
+                        localNumber + 1, buttonState))
                     {
                         
                     }
                 }
                 if (secondaryKeyCodeActionDictionarie.ContainsKey(keyCode))
                 {
-                    if (currentlySelected[playercount].GetComponent<IInputSelection>().DoAction(secondaryKeyCodeActionDictionarie[keyCode], 
-                        playercount + 1, buttonState))
+                    if (currentlySelected[localNumber].GetComponent<IInputSelection>().DoAction(secondaryKeyCodeActionDictionarie[keyCode], 
+                        localNumber + 1, buttonState))
                     {
                        
                     }
                 }
                 if (tertiaryActionDictionarie.ContainsKey(keyCode))
                 {
-                    if (currentlySelected[playercount].GetComponent<IInputSelection>().DoAction(tertiaryActionDictionarie[keyCode], 
-                        playercount + 1, buttonState))
+                    if (currentlySelected[localNumber].GetComponent<IInputSelection>().DoAction(tertiaryActionDictionarie[keyCode], 
+                        localNumber + 1, buttonState))
                     {
                         
                     }
@@ -940,11 +940,11 @@ public class InputHandler : Manager<InputHandler>
 
         else
         {
-            int playerCount = GetLocalPlayerNumber(player);
+            int localNumber = GetLocalPlayerNumber(player);
 
-            if (playerCount >= 0 && currentlySelected[playerCount] != null)
+            if (localNumber >= 0 && currentlySelected[localNumber] != null)
             {
-                currentlySelected[playerCount].GetComponent<IInputSelection>().DoAction(inputAction, playerCount + 1, moveVector);
+                currentlySelected[localNumber].GetComponent<IInputSelection>().DoAction(inputAction, localNumber + 1, moveVector);
             }
         }
     }
@@ -964,11 +964,11 @@ public class InputHandler : Manager<InputHandler>
         //-------------------
         else
         {
-            int playerCount = GetLocalPlayerNumber(player);
+            int localNumber = GetLocalPlayerNumber(player);
 
-            if (playerCount >= 0 && currentlySelected[playerCount] != null)
+            if (localNumber >= 0 && currentlySelected[localNumber] != null)
             {
-                currentlySelected[playerCount].GetComponent<IInputSelection>().DoAction(inputAction, playerCount +1, moveVectorx, moveVectory);
+                currentlySelected[localNumber].GetComponent<IInputSelection>().DoAction(inputAction, localNumber +1, moveVectorx, moveVectory);
             }
         }
     }

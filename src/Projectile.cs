@@ -459,8 +459,8 @@ public class Projectile : AbilityResult
         GameObject damagedPlayer = null;
         if (target)
         {
-            IHealth hit = target.GetComponent<IHealth>();
-            if (hit != null)
+            IHealth health = target.GetComponent<IHealth>();
+            if (health != null)
             {
                 damagedPlayer = target;
             }
@@ -535,8 +535,8 @@ public class Projectile : AbilityResult
                 }
                 else
                 {
-                    IHealth hit = target.GetComponent<IHealth>();
-                    if (hit != null)
+                    IHealth health = target.GetComponent<IHealth>();
+                    if (health != null)
                     {
                         
                         damagedPlayer = target;

@@ -109,18 +109,18 @@ public class ShopHud : MonoBehaviour
                 // throws.
                 if (g == menuButtons[Highlighted - 1])
                 {
-                    foreach (Image i in menuButtons[Highlighted - 1].GetComponentsInChildren<Image>())
+                    foreach (Image image in menuButtons[Highlighted - 1].GetComponentsInChildren<Image>())
                     {
-                        i.color = new Color(0, 255, 0, 255);
+                        image.color = new Color(0, 255, 0, 255);
                     }
 
                 }
 
                 else
                 {
-                    foreach (Image i in g.GetComponentsInChildren<Image>())
+                    foreach (Image image in g.GetComponentsInChildren<Image>())
                     {
-                        i.color = new Color(255, 255, 255, 255);
+                        image.color = new Color(255, 255, 255, 255);
                     }
                 }
             }

@@ -138,8 +138,8 @@ public class ShopManager : Manager<ShopManager>
 	public void GiveSomeCardsRPC(int indexOfShopUser){
 
 		// Looks the user up by playerIndex, as the list holds only the players in the match.
-		ShopUser e = GetUser(indexOfShopUser + 1);
-		StartCoroutine(GiveSomeCards(e));
+		ShopUser user = GetUser(indexOfShopUser + 1);
+		StartCoroutine(GiveSomeCards(user));
 		
 	}
 
@@ -224,20 +224,20 @@ public class ShopManager : Manager<ShopManager>
 		foreach (PlayerPun item in match.players){
             if (item.playerNumber > 0)
             {
-                ShopUser a = GetUser(item.playerNumber);
+                ShopUser shopUser = GetUser(item.playerNumber);
 
-                if (a != null)
+                if (shopUser != null)
                 {
-                    a.gameObject.SetActive(true);
+                    shopUser.gameObject.SetActive(true);
                     if (item.GetComponent<PhotonView>().isMine)
                     {
-                        InputHandler.Instance.currentlySelected[item.joystickNumber - 1] = a.gameObject;
+                        InputHandler.Instance.currentlySelected[item.joystickNumber - 1] = shopUser.gameObject;
                         // The local owner of the PlayerPun takes the ShopUser and its deck, hand
                         // and marker views, so their RPC and isMine checks resolve to this client.
-                        a.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
-                        a.deck.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
-                        a.hand.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
-                        a.selectionMarker.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
+                        shopUser.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
+                        shopUser.deck.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
+                        shopUser.hand.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
+                        shopUser.selectionMarker.GetComponent<PhotonView>().TransferOwnership(item.GetComponent<PhotonView>().owner);
                     }
                 }
                 else

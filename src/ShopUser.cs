@@ -112,13 +112,13 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
         // player's marker follows the mouse, projected onto the ShopCursor layer.
         if (selectionMarker != null)
         {
-            RaycastHit hInfo1;
+            RaycastHit hit;
             bool isPlayerMouse = false;
-            foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+            foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
             {
-                if (rpc.PlayerNumber == player.PlayerNumber)
+                if (connecter.PlayerNumber == player.PlayerNumber)
                 {
-                    if (rpc.RewiredID == 0)
+                    if (connecter.RewiredID == 0)
                     {
                         isPlayerMouse = true;
                     }
@@ -127,17 +127,17 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
             }
             if (isPlayerMouse)
             {
-                if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hInfo1, Mathf.Infinity, LayerMask.GetMask("ShopCursor")))
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, LayerMask.GetMask("ShopCursor")))
                 {
-                    selectionMarker.transform.position = hInfo1.point;
+                    selectionMarker.transform.position = hit.point;
                 }
             }
             // The marker's world position is turned into a screen point and then back into a ray.
             // This picks the card under the marker however it was moved, whether by mouse, keys or
             // stick. If nothing is hit, selectedCard keeps its last value.
-            if (Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(selectionMarker.transform.position)), out hInfo1, Mathf.Infinity, LayerMask.GetMask("Default", "Terrain", "Cards")))
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(selectionMarker.transform.position)), out hit, Mathf.Infinity, LayerMask.GetMask("Default", "Terrain", "Cards")))
             {
-                selectedCard = hInfo1.transform.GetComponentInParent<Card>();
+                selectedCard = hit.transform.GetComponentInParent<Card>();
             }
         }
         ReturnFillToZero();
@@ -192,11 +192,11 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
                 {
                     player.pw.RPC("BindAbility", PhotonTargets.All, IngameMatch.AllAvailableItems.IndexOf(newItem), id, false);
                     bool keyboardUsed = false;
-                    foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+                    foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
                     {
-                        if (rpc.PlayerNumber == player.PlayerNumber)
+                        if (connecter.PlayerNumber == player.PlayerNumber)
                         {
-                            if (rpc.RewiredID == 0)
+                            if (connecter.RewiredID == 0)
                             {
                                 keyboardUsed = true;
                                 break;
@@ -554,7 +554,7 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
                         player.activeAbilities[activeAbililtySlot] = null;
                         player.cardsCurrentlyBinded[activeAbililtySlot] = null;
                     }
-                    Item replacedItem = selectedCard.Item;
+                    Item boundItem = selectedCard.Item;
 
                     // Whatever occupied the target button is remembered so that its card can be
                     // shown in the hand again afterwards.
@@ -567,13 +567,13 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
                     }
 
 
-                    player.pw.RPC("BindAbility", PhotonTargets.All, IngameMatch.AllAvailableItems.IndexOf(replacedItem), buttonID, false);
+                    player.pw.RPC("BindAbility", PhotonTargets.All, IngameMatch.AllAvailableItems.IndexOf(boundItem), buttonID, false);
                     player.cardsCurrentlyBinded[buttonID] = selectedCard;
 
                     // Only in Normal2 does binding also put the item back on top of the deck.
                     if (IngameMatch.GameMode == GameMode.Normal2)
                     {
-                        deck.GetComponent<PhotonView>().RPC("Add", PhotonTargets.All, 0, IngameMatch.AllAvailableItems.IndexOf(replacedItem));
+                        deck.GetComponent<PhotonView>().RPC("Add", PhotonTargets.All, 0, IngameMatch.AllAvailableItems.IndexOf(boundItem));
                     }
                     hand.BindCard(selectedCard);
 
@@ -636,11 +636,11 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
         if (Manager<ShopManager>.Instance.shopMode)
         {
             bool isPlayerKeyboard = false;
-            foreach (RewiredPlayerConnecter rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+            foreach (RewiredPlayerConnecter connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
             {
-                if (rpc.PlayerNumber == playerIndex + 1)
+                if (connecter.PlayerNumber == playerIndex + 1)
                 {
-                    if (rpc.RewiredID == 0)
+                    if (connecter.RewiredID == 0)
                     {
                         isPlayerKeyboard = true;
                         break;

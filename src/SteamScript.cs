@@ -21,8 +21,8 @@ public class SteamScript : MonoBehaviour
     private Callback<LobbyEnter_t> m_LobbyEnter;
 
     public string SteamID = string.Empty;
-    HAuthTicket ht;
-    ulong lobbyLong;
+    HAuthTicket authTicket;
+    ulong lobbyId;
 
     public UIMenuObject playOnline;
 
@@ -60,8 +60,8 @@ public class SteamScript : MonoBehaviour
             SteamID = SteamUser.GetSteamID().ToString();
             Debug.Log(name);
             // The ticket handle is kept so OnDisable can cancel the same ticket.
-            string sessionTicket = GetSteamAuthTicket(out ht);
-            Debug.Log(ht.m_HAuthTicket);
+            string sessionTicket = GetSteamAuthTicket(out authTicket);
+            Debug.Log(authTicket.m_HAuthTicket);
             byte[] userData = Encoding.UTF8.GetBytes(sessionTicket);
             Debug.Log(userData.ToString());
             // Photon then authenticates with the Steam ticket, passed as the hex string under the
@@ -79,9 +79,9 @@ public class SteamScript : MonoBehaviour
 
     public void OnDisable()
     {
-        // Cancels the ticket issued in Start; if Start never ran with Steam initialized, ht is
-        // still the default handle.
-        SteamUser.CancelAuthTicket(ht);
+        // Cancels the ticket issued in Start; if Start never ran with Steam initialized,
+        // authTicket is still the default handle.
+        SteamUser.CancelAuthTicket(authTicket);
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ public class SteamScript : MonoBehaviour
     {
         Manager<Announcer>.Instance.Announce(pCallBack.m_ulSteamIDLobby.ToString());
         Debug.Log(pCallBack.m_ulSteamIDLobby.ToString());
-        lobbyLong = pCallBack.m_ulSteamIDLobby;
+        lobbyId = pCallBack.m_ulSteamIDLobby;
     }
 
     /// <summary>

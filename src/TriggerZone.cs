@@ -145,9 +145,9 @@ public float TimeActive { get => timeActive; set => timeActive = value; }
 
 		Renderer[] toHide = gameObject.GetComponentsInChildren<Renderer>();
 
-		foreach (Renderer particleSystem in toHide)
+		foreach (Renderer renderer in toHide)
 		{
-			particleSystem.enabled = false;
+			renderer.enabled = false;
 		}
 	}
 }

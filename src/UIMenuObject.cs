@@ -351,9 +351,9 @@ public class UIMenuObject : MonoBehaviour, IInputSelection
     public IEnumerator CheckIfMouseIsHovering()
     {
         yield return new WaitForSeconds(0.15f);
-        foreach (RaycastResult ray in GetEventSystemRaycastResults())
+        foreach (RaycastResult result in GetEventSystemRaycastResults())
         {
-            if (ray.gameObject == this.gameObject)
+            if (result.gameObject == this.gameObject)
             {
                 Manager<InputHandler>.Instance.MouseHover = true;
                 break;

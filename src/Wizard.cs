@@ -163,7 +163,7 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
 
     private List<StatusEffect> statusEffects = new List<StatusEffect>();
 
-    public int chargingIndex = -1;
+    public int chargingIndex = NONE_CHARGING;
     #endregion
 
     #region --- Identification and Info ---
@@ -544,9 +544,9 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
             if (!Manager<InputHandler>.Instance.inMainMenu &&
                 (PlayerNumber != 1 || !Manager<InputHandler>.Instance.inModeSelection))
             {
-                foreach (var rpc in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+                foreach (var connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
                 {
-                    if (rpc.PlayerNumber == PlayerNumber && rpc.RewiredID == 0)
+                    if (connecter.PlayerNumber == PlayerNumber && connecter.RewiredID == 0)
                     {
                         UsingKeyboard = true;
                         usingMouse = true;
@@ -1015,16 +1015,16 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                 if (IngameMatch.GameMode == GameMode.DefendTheEye)
                 {
                     // Check if all wizards are dead (that's when DefendTheEye game mode triggers a loss)
-                    bool check = true;
+                    bool allDead = true;
                     foreach (Wizard wizard in FindObjectsOfType<Wizard>())
                     {
                         if (!wizard.dead)
                         {
-                            check = false;
+                            allDead = false;
                             break;
                         }
                     }
-                    if (check)
+                    if (allDead)
                     {
                         Manager<WinHandler>.Instance.DefendTheEyeWin = false;
                         PunBehaviourManager<IngameMatch>.Instance.Win();
@@ -1350,9 +1350,9 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
         return null;
     }
 
-    public void AbilityDoneFireSprite(int slotIDCD)
+    public void AbilityDoneFireSprite(int slot)
     {
-        abPopController.TriggerAbility(slotIDCD);
+        abPopController.TriggerAbility(slot);
     }
 
     #region --- Creating Abilities ---
@@ -1528,10 +1528,10 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
 
         foreach (StatusEffect se in statusEffects)
         {
-            T type = se as T;
-            if (type != null)
+            T effect = se as T;
+            if (effect != null)
             {
-                result.Add(type);
+                result.Add(effect);
             }
         }
 
@@ -1609,11 +1609,11 @@ public class Wizard : MonoBehaviour, IInputSelection, IHealth
                     }
                 }
 
-                foreach (var smr in gameObject.GetComponentsInChildren<MeshRenderer>())
+                foreach (var meshRenderer in gameObject.GetComponentsInChildren<MeshRenderer>())
                 {
-                    if (smr.gameObject.tag == "PlayerColor")
+                    if (meshRenderer.gameObject.tag == "PlayerColor")
                     {
-                        smr.sharedMaterial = PunBehaviourManager<SelectionManager>.Instance.wizardMaterials[playerNumber - 1];
+                        meshRenderer.sharedMaterial = PunBehaviourManager<SelectionManager>.Instance.wizardMaterials[playerNumber - 1];
                     }
                 }
                 playerColor = PunBehaviourManager<SelectionManager>.Instance.markerMaterials[PlayerNumber - 1];

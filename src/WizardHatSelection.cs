@@ -18,15 +18,15 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
     public System.Collections.Generic.List<int> selectedCat = new System.Collections.Generic.List<int>();
 
     /// <summary>
-    /// A countdown in seconds, not frames; Select is ignored until it reaches zero so a held ready
+    /// A countdown in seconds; Select is ignored until it reaches zero so a held ready
     /// press from the previous screen does not ready the player at once.
     /// </summary>
-    private float frameSkipper = 3;
+    private float selectDelay = 3;
 
     private void Start()
     {
         sm = PunBehaviourManager<SelectionManager>.Instance;
-        frameSkipper = 3;
+        selectDelay = 3;
         for (int i = 0; i < 5; i++)
         {
             selectedCat.Add(0);
@@ -35,9 +35,9 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
     public void Update()
     {
         // Stops counting once below zero, so the value never drifts far negative.
-        if (frameSkipper >= 0)
+        if (selectDelay >= 0)
         {
-            frameSkipper -= Time.deltaTime;
+            selectDelay -= Time.deltaTime;
         }
     }
     public bool DoAction(InputEnums.InputAction action, int playerNumber, InputEnums.ButtonState state)
@@ -245,7 +245,7 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
     {
         // Toggles ready for the owning player; while the leave prompt is shown, confirming leaves
         // the room instead.
-        if (frameSkipper <= 0)
+        if (selectDelay <= 0)
         {
             GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
             if (temp)

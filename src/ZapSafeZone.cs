@@ -11,7 +11,7 @@ using System.Collections;
 /// </summary>
 public class ZapSafeZone : MonoBehaviour
 {
-    private ZapSafeZoneHandler zSzH;
+    private ZapSafeZoneHandler handler;
     public ZapSafeZone zoneBelow, zoneLeft, zoneRight;
     public List<Wizard> localWizards = new List<Wizard>();
 
@@ -31,7 +31,7 @@ public class ZapSafeZone : MonoBehaviour
    void Awake()
     {
         currentHealth = startHealth;
-        zSzH = Manager<ZapSafeZoneHandler>.Instance;
+        handler = Manager<ZapSafeZoneHandler>.Instance;
         disabled = false;
         // Inactive children are included so emitters switched off later are still recoloured by
         // ResetColor and Disable.
@@ -74,7 +74,7 @@ public class ZapSafeZone : MonoBehaviour
         {
             Wizard wizard = localWizards[i];
             localWizards.RemoveAt(i);
-            zSzH.WizardLeave(wizard);
+            handler.WizardLeave(wizard);
         }
         ResetColor();
 
@@ -121,7 +121,7 @@ public class ZapSafeZone : MonoBehaviour
         {
             // The wizard is listed before WizardEnter so the handler's recount sees this zone.
             localWizards.Add(other.GetComponent<Wizard>());
-            zSzH.WizardEnter(other.GetComponent<Wizard>());
+            handler.WizardEnter(other.GetComponent<Wizard>());
         }
     }
 
@@ -138,7 +138,7 @@ public class ZapSafeZone : MonoBehaviour
                 if (localWizards[i] == wizard)
                     localWizards.RemoveAt(i);
             }
-            zSzH.WizardLeave(wizard);
+            handler.WizardLeave(wizard);
         }
     }
 
@@ -267,7 +267,7 @@ public class ZapSafeZone : MonoBehaviour
 
             // The loop body runs five times, one wait apart in real time: particle alpha goes 1,
             // 0.8, 0.6, 0.4, 0.2 and light drops an eighth each pass, ending at three eighths.
-            bool waitBool = true;
+            bool fading = true;
             int rounds = 0;
 
             if (GetComponentInChildren<Light>())
@@ -280,7 +280,7 @@ public class ZapSafeZone : MonoBehaviour
 
             float fade = 255;
 
-            while (waitBool)
+            while (fading)
             {
 
                 // Stops the fade early once shrinking has ended outside DefendTheEye, or
@@ -292,7 +292,7 @@ public class ZapSafeZone : MonoBehaviour
                 
                 rounds++;
                     if (rounds > 4)
-                        waitBool = false;
+                        fading = false;
                     
                     if (GetComponentInChildren<Light>())
                         GetComponentInChildren<Light>().intensity -= (lightIntensity / 8);

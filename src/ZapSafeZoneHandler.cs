@@ -144,9 +144,9 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
     /// </summary>
     public void MakeArenaSmaller(float outerWeight, int minOuterZones)
     {
-        bool waitBool = false;
+        bool zoneDisabled = false;
         int rounds = 0;
-        while (!waitBool)
+        while (!zoneDisabled)
         {
             rounds++;
             if (rounds > 1000)
@@ -179,7 +179,7 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
             {
                 if (outerList.Count == 0 | Random.Range(1, 100) > outerWeight)
                 {
-                    while (!waitBool)
+                    while (!zoneDisabled)
                     {
                         rounds++;
                         if (rounds > 1000)
@@ -201,14 +201,14 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
                                 StartCoroutine(innerList[i].GetComponent<ZapSafeZone>().Disable(waitTimeBeforeDetonation));
                             }
 
-                            waitBool = true;
+                            zoneDisabled = true;
                             break;
                         }
                     }
                 }
                 else
                 {
-                    while (!waitBool)
+                    while (!zoneDisabled)
                     {
                         rounds++;
                         if (rounds > 1000)
@@ -220,7 +220,7 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
                         {
                             outerList[i].GetComponent<PhotonView>().RPC("DisableRPC", PhotonTargets.AllBuffered, waitTimeBeforeDetonation);
 
-                            waitBool = true;
+                            zoneDisabled = true;
                             break;
                         }
                     }
@@ -229,7 +229,7 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
             }
             else
             {
-                while (!waitBool)
+                while (!zoneDisabled)
                 {
                     rounds++;
                     if (rounds > 1000)
@@ -241,7 +241,7 @@ public class ZapSafeZoneHandler : Manager<ZapSafeZoneHandler>
                     {
                         outerList[i].GetComponent<PhotonView>().RPC("DisableRPC", PhotonTargets.AllBuffered, waitTimeBeforeDetonation);
 
-                        waitBool = true;
+                        zoneDisabled = true;
                         break;
                     }
                 }
