@@ -84,11 +84,6 @@ public static class PhotonNetwork
         get { return inRoom ? new[] { player } : new PhotonPlayer[0]; }
     }
 
-    public static double time
-    {
-        get { return Time.time; }
-    }
-
     public static bool ConnectUsingSettings(string gameVersion)
     {
         if (offline)

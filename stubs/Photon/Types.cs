@@ -86,8 +86,6 @@ public class Room : RoomInfo
 
     public bool IsOpen { get; set; } = true;
 
-    public bool IsVisible { get; set; } = true;
-
     public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
     {
         foreach (KeyValuePair<object, object> pair in propertiesToSet)

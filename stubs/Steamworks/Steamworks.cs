@@ -43,8 +43,6 @@ namespace Steamworks
 
     public struct HAuthTicket
     {
-        public static readonly HAuthTicket Invalid = new HAuthTicket(0);
-
         public uint m_HAuthTicket;
 
         public HAuthTicket(uint value)

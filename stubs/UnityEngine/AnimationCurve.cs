@@ -48,12 +48,6 @@ namespace UnityEngine
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
-        /// Same keys as Linear; this stand-in interpolates linearly, so there is no easing.
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
         /// Linear between keys, held flat beyond the ends, 0 with no keys.
         public float Evaluate(float time)
         {

@@ -34,11 +34,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -77,11 +72,6 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>()
         {
             return owner.GetComponentsInParent<T>();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return owner.tag == tag;
         }
     }
 

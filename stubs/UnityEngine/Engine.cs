@@ -27,7 +27,6 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> toDestroy = new List<Object>();
-        private static readonly List<KeyValuePair<float, Object>> destroyLater = new List<KeyValuePair<float, Object>>();
         private static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         private static int fixedSteps;
@@ -50,7 +49,6 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             toDestroy.Clear();
-            destroyLater.Clear();
             resources.Clear();
             Scenes.Clear();
             SceneBuilder = null;
@@ -169,11 +167,6 @@ namespace UnityEngine
             Broadcast("Update");
             RunCoroutines();
             Broadcast("LateUpdate");
-            foreach (var pair in destroyLater.Where(p => p.Key <= time + 1e-5f).ToList())
-            {
-                destroyLater.Remove(pair);
-                Destroy(pair.Value);
-            }
             foreach (Object o in toDestroy.ToList())
             {
                 DestroyNow(o);
@@ -251,11 +244,6 @@ namespace UnityEngine
             {
                 toDestroy.Add(o);
             }
-        }
-
-        internal static void DestroyLater(Object o, float delay)
-        {
-            destroyLater.Add(new KeyValuePair<float, Object>(time + delay, o));
         }
 
         private static void DestroyNow(Object o)

@@ -169,11 +169,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public static GameObject Find(string name)
         {
             return Engine.SceneObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);

@@ -40,18 +40,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
         /// False when the ray is parallel (enter = 0) or points away from the plane (enter negative).
         public bool Raycast(Ray ray, out float enter)
         {

@@ -60,11 +60,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public int GetInstanceID()
-        {
-            return RuntimeHelpers.GetHashCode(this);
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -73,11 +68,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original, null, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, null, null, parent);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -90,16 +80,6 @@ namespace UnityEngine
             return (T)Clone(original, position, rotation, parent);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, position, rotation, null);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
             return Clone(original, position, rotation, parent);
@@ -108,11 +88,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             Engine.Destroy(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.DestroyLater(obj, t);
         }
 
         public static void DontDestroyOnLoad(Object target)

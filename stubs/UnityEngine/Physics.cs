@@ -43,12 +43,6 @@ namespace UnityEngine
         public RigidbodyConstraints constraints;
         private Vector3 acceleration;
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
         public Quaternion rotation
         {
             get { return transform.rotation; }
@@ -104,21 +98,10 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
 
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.attachedRigidbody; }
         }
     }
 
@@ -417,9 +400,8 @@ namespace UnityEngine
                     contacts.Add(pair);
                     if (!contactPairs.Contains(pair))
                     {
-                        Vector3 relative = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-                        events.Add(() => Tell(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = relative }));
-                        events.Add(() => Tell(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = relative * -1 }));
+                        events.Add(() => Tell(a, "OnCollisionEnter", new Collision { collider = b }));
+                        events.Add(() => Tell(b, "OnCollisionEnter", new Collision { collider = a }));
                     }
                 }
             }

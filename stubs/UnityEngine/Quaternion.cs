@@ -208,13 +208,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / sqr, -q.y / sqr, -q.z / sqr, q.w / sqr);
         }
 
-        /// Angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(

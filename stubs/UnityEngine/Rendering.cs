@@ -124,24 +124,9 @@ namespace UnityEngine
             return colors.TryGetValue(Shader.PropertyToID(name), out Color c) ? c : Color.white;
         }
 
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(Shader.PropertyToID(name), value);
-        }
-
         public void SetFloat(int nameID, float value)
         {
             floats[nameID] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(Shader.PropertyToID(name));
-        }
-
-        public float GetFloat(int nameID)
-        {
-            return floats.TryGetValue(nameID, out float f) ? f : 0;
         }
     }
 

@@ -162,11 +162,6 @@ namespace UnityEngine
         {
             Set(key, value.ToString(CultureInfo.InvariantCulture));
         }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
     }
 
     public static class Resources
@@ -197,11 +192,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return Array.IndexOf(layerNames, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : "";
         }
 
         public static int GetMask(params string[] layerNames)

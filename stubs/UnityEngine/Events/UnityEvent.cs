@@ -26,11 +26,6 @@ namespace UnityEngine.Events
             listeners.RemoveAll(l => l.Equals(call));
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
@@ -54,11 +49,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             listeners.RemoveAll(l => l.Equals(call));
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
         public SpriteState spriteState;
         public Graphic targetGraphic;
 
@@ -21,7 +20,6 @@ namespace UnityEngine.UI
     public struct SpriteState
     {
         public Sprite highlightedSprite;
-        public Sprite pressedSprite;
         public Sprite disabledSprite;
     }
 }
