@@ -8,10 +8,10 @@ public class AimingController : InputController
 {
   override public void HandleDualAxis (Wizard target, Vector2 input) {
     if(input != Vector2.zero) {
-        Vector3 tmpAim = new Vector3 (input.x, 0, -input.y);
+        Vector3 aimDirection = new Vector3 (input.x, 0, -input.y);
         // Slerp by deltaTime times 30 eases toward the stick direction instead of snapping; stick
         // y is flipped to world z.
-        target.transform.rotation = Quaternion.Slerp (target.transform.rotation, Quaternion.LookRotation (tmpAim, Vector3.up), Time.deltaTime * 30f); //30, instead of 50, because it's smoother
+        target.transform.rotation = Quaternion.Slerp (target.transform.rotation, Quaternion.LookRotation (aimDirection, Vector3.up), Time.deltaTime * 30f); //30, instead of 50, because it's smoother
     }
   }
 }

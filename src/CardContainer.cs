@@ -101,7 +101,7 @@ public class CardContainer : MonoBehaviour, IPunObservable
                 }
             }
 
-            Card tempCard = null;
+            Card card = null;
             if (isDeck)
             {
             }
@@ -115,28 +115,28 @@ public class CardContainer : MonoBehaviour, IPunObservable
                     {
                         if (!sR.gameObject.GetActive())
                         {
-                            tempCard = sR.GetComponentInParent<Card>();
+                            card = sR.GetComponentInParent<Card>();
                             sR.gameObject.SetActive(true);
-                            tempCard.GetComponentInChildren<BoxCollider>().enabled = true;
-                            tempCard.Item = IngameMatch.AllAvailableItems[itemIndex];
-                            sR.materials[0].mainTexture = tempCard.Item.Texture;
+                            card.GetComponentInChildren<BoxCollider>().enabled = true;
+                            card.Item = IngameMatch.AllAvailableItems[itemIndex];
+                            sR.materials[0].mainTexture = card.Item.Texture;
                             break;
                         }
                     }
                 }
                 else
                 {
-                    tempCard = CardMeshs[targetIndex].GetComponentInParent<Card>();
+                    card = CardMeshs[targetIndex].GetComponentInParent<Card>();
                 }
             }
             else
             {
-                tempCard = cards[targetIndex].GetComponentInChildren<Card>();
+                card = cards[targetIndex].GetComponentInChildren<Card>();
             }
 
-            if (tempCard != null)
+            if (card != null)
             {
-                tempCard.Item = IngameMatch.AllAvailableItems[itemIndex];
+                card.Item = IngameMatch.AllAvailableItems[itemIndex];
             }
             if (!isDeck)
             {
@@ -144,16 +144,16 @@ public class CardContainer : MonoBehaviour, IPunObservable
                 {
                     if (!isHand)
                     {
-                        CardMeshs[targetIndex].materials[0].mainTexture = tempCard.Item.Texture;
+                        CardMeshs[targetIndex].materials[0].mainTexture = card.Item.Texture;
                     }
                 }
                 else
                 {
-                    cards[targetIndex].materials[0].mainTexture = tempCard.Item.Texture;
+                    cards[targetIndex].materials[0].mainTexture = card.Item.Texture;
                 }
             }
             // The card is added even when it is null; UnfreezeCards later drops null entries.
-            CardsInContainer.Add(tempCard);
+            CardsInContainer.Add(card);
         }
     }
 

@@ -5,7 +5,7 @@ public class EquippedItem : MonoBehaviour
 {
     [SerializeField] Image imageContainer;
 
-    Transform targetPos;
+    Transform target;
     Item item;
 
     public Item Item { get { return item; } }
@@ -13,9 +13,9 @@ public class EquippedItem : MonoBehaviour
     /// <summary>
     /// Follows the target each frame instead of being parented to a fixed spot.
     /// </summary>
-    public void Init(Transform targetPos, Item item)
+    public void Init(Transform target, Item item)
     {
-        this.targetPos = targetPos;
+        this.target = target;
         this.item = item;
 
         UpdateImage();
@@ -31,11 +31,11 @@ public class EquippedItem : MonoBehaviour
 
     void Update()
     {
-        if (targetPos)
+        if (target)
         {
             // Eases toward a point 0.025 above the target; the factor of 30 times deltaTime covers
             // most of the distance within a few frames.
-            transform.position = Vector3.Lerp(transform.position, targetPos.position + Vector3.up * 0.025f, Time.deltaTime * 30f);
+            transform.position = Vector3.Lerp(transform.position, target.position + Vector3.up * 0.025f, Time.deltaTime * 30f);
         }
     }
 }

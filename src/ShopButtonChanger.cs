@@ -11,12 +11,12 @@ public class ShopButtonChanger : MonoBehaviour
     private void Start()
     {
         bool usingKeyboard = false;
-        foreach (var p in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+        foreach (var connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
         {
             // playerIndex is zero-based while PlayerNumber starts at 1.
-            if (p.PlayerNumber == GetComponentInParent<ShopUser>().playerIndex + 1)
+            if (connecter.PlayerNumber == GetComponentInParent<ShopUser>().playerIndex + 1)
             {
-                if (p.RewiredID == 0)
+                if (connecter.RewiredID == 0)
                 {
                     usingKeyboard = true;
                     break;
@@ -41,11 +41,11 @@ public class ShopButtonChanger : MonoBehaviour
         if(buttonimagesAndSpriteDictionary[ButtonPos.BottomButton] != platformSpriteDictionary[PlatformButtons.PC_A])
         {
             bool usingKeyboard = false;
-            foreach (var p in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
+            foreach (var connecter in Manager<InputHandler>.Instance.RewiredPlayerConnecters)
             {
-                if (p.PlayerNumber == GetComponentInParent<ShopUser>().playerIndex + 1)
+                if (connecter.PlayerNumber == GetComponentInParent<ShopUser>().playerIndex + 1)
                 {
-                    if (p.RewiredID == 0)
+                    if (connecter.RewiredID == 0)
                     {
                         usingKeyboard = true;
                         break;

@@ -333,9 +333,9 @@ public class ShopUser : MonoBehaviour, IInputSelection, IPunObservable
         {
             if(player.Deck != null)
             {
-                foreach (Item i in player.Deck)
+                foreach (Item item in player.Deck)
                 {
-                    deck.GetComponent<PhotonView>().RPC("Add", PhotonTargets.All, 0, IngameMatch.AllAvailableItems.IndexOf(i));
+                    deck.GetComponent<PhotonView>().RPC("Add", PhotonTargets.All, 0, IngameMatch.AllAvailableItems.IndexOf(item));
                     yield return new WaitForSecondsRealtime(0.1f);
                 }
             }

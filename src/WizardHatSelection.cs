@@ -247,10 +247,10 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
         // the room instead.
         if (selectDelay <= 0)
         {
-            GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
-            if (temp)
+            GameObject playerObject = IngameMatch.GetPlayer(playerNumber).gameObject;
+            if (playerObject)
             {
-                if (temp.GetComponent<PhotonView>().isMine)
+                if (playerObject.GetComponent<PhotonView>().isMine)
                 {
                     if (sm.wannaLeaveUI != null && sm.wannaLeaveUI.GetActive())
                     {
@@ -258,15 +258,15 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
                     }
                     else
                     {
-                        PlayerPun playerPun = temp.GetComponent<PlayerPun>();
+                        PlayerPun playerPun = playerObject.GetComponent<PlayerPun>();
                         if (playerPun.joined)
                         {
                             // Ready and unready go through RPCs to all clients so every screen
                             // shows the same state.
                             if (!playerPun.ready)
-                                sm.photonView.RPC("PlayerReady", PhotonTargets.All, temp.GetComponent<PhotonView>().viewID);
+                                sm.photonView.RPC("PlayerReady", PhotonTargets.All, playerObject.GetComponent<PhotonView>().viewID);
                             else
-                                sm.photonView.RPC("PlayerUnReady", PhotonTargets.All, temp.GetComponent<PhotonView>().viewID);
+                                sm.photonView.RPC("PlayerUnReady", PhotonTargets.All, playerObject.GetComponent<PhotonView>().viewID);
                         }
                         else
                         {
@@ -284,16 +284,16 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
     /// </summary>
     private void Return(int playerNumber)
     {
-        GameObject temp = sm.GetPlayer(playerNumber);
-        if (temp)
+        GameObject playerObject = sm.GetPlayer(playerNumber);
+        if (playerObject)
         {
-            if (temp.GetComponent<PhotonView>().isMine)
+            if (playerObject.GetComponent<PhotonView>().isMine)
             {
-                PlayerPun playerPun = temp.GetComponent<PlayerPun>();
+                PlayerPun playerPun = playerObject.GetComponent<PlayerPun>();
                 if (playerPun.joined && !playerPun.ready)
                     PunBehaviourManager<IngameMatch>.Instance.GetComponent<PhotonView>().RPC("BackToModeSelection", PhotonTargets.All);
                 else if (playerPun.ready)
-                    sm.photonView.RPC("PlayerUnReady", PhotonTargets.All, temp.GetComponent<PhotonView>().viewID);
+                    sm.photonView.RPC("PlayerUnReady", PhotonTargets.All, playerObject.GetComponent<PhotonView>().viewID);
                 else
                     sm.wannaLeaveUI.SetActive(true);
             }
@@ -330,12 +330,12 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
 
     private void ChangeHat(int direction, int playerNumber)
     {
-        GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
-        if (temp)
+        GameObject playerObject = IngameMatch.GetPlayer(playerNumber).gameObject;
+        if (playerObject)
         {
-            if (temp.GetComponent<PhotonView>().isMine)
+            if (playerObject.GetComponent<PhotonView>().isMine)
             {
-                PlayerPun player = temp.GetComponent<PlayerPun>();
+                PlayerPun player = playerObject.GetComponent<PlayerPun>();
 
                 // The old hat is hidden before the index changes, so exactly one hat is active
                 // afterwards.
@@ -394,12 +394,12 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
 
     private void ChangeBeard(int direction, int playerNumber)
     {
-        GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
-        if (temp)
+        GameObject playerObject = IngameMatch.GetPlayer(playerNumber).gameObject;
+        if (playerObject)
         {
-            if (temp.GetComponent<PhotonView>().isMine)
+            if (playerObject.GetComponent<PhotonView>().isMine)
             {
-                PlayerPun player = temp.GetComponent<PlayerPun>();
+                PlayerPun player = playerObject.GetComponent<PlayerPun>();
 
                 // Same wrap-around as ChangeHat, for beards.
                 player.wizard.wizardBeards[player.wizard.currentBeard].SetActive(false);
@@ -437,12 +437,12 @@ public class WizardHatSelection : MonoBehaviour, IInputSelection
 
     private void ChangeRobe(int direction, int playerNumber)
     {
-        GameObject temp = IngameMatch.GetPlayer(playerNumber).gameObject;
-        if (temp)
+        GameObject playerObject = IngameMatch.GetPlayer(playerNumber).gameObject;
+        if (playerObject)
         {
-            if (temp.GetComponent<PhotonView>().isMine)
+            if (playerObject.GetComponent<PhotonView>().isMine)
             {
-                PlayerPun player = temp.GetComponent<PlayerPun>();
+                PlayerPun player = playerObject.GetComponent<PlayerPun>();
                 // Same wrap-around as ChangeHat, bounded by the number of robe materials for this
                 // player; there is no object to hide, only the material is swapped.
                 if (player.wizard.currentRobe + direction < 0)
