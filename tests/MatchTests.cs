@@ -33,7 +33,7 @@ public class MatchTests
 
         Item bought = GameScene.ShopUsers[0].selectedCard.Item;
         Scene.Run("tap 0 Accept\nwait 0.3\naxis 1 LeftStickX 1\nwait 0.3\naxis 1 LeftStickX 0\nwait 0.2");
-        Assert.Equal(6 - bought.Cost, red.Dust);
+        Assert.Equal(IngameMatch.GameModeSettings.StartingDust - bought.Cost, red.Dust);
         Assert.Same(bought, red.activeAbilities[0].Item);
         Assert.NotSame(blueCard, GameScene.ShopUsers[1].selectedCard);
 

@@ -64,7 +64,7 @@ public class OlderMenusTests
 
         // D-pad right puts the marker on the card at 1,0, and A buys that card.
         Scene.Run("input DPadX1 1\nwait 0.1\ninput DPadX1 0\nwait 0.2\n" + Press("A1") + Press("Y1"));
-        Assert.Equal(6 - marked.Cost, first.Dust);
+        Assert.Equal(IngameMatch.GameModeSettings.StartingDust - marked.Cost, first.Dust);
         Assert.Same(marked, first.activeAbilities[0].Item);
         Assert.Equal(CrystalHelper.CrystalState.Bought, GameScene.Crystals[0].State);
 

@@ -26,11 +26,11 @@ public static partial class GameScene
         Input.MenuInputHandler = false;
         MenuHandlerPlaceholder menuHandler = Node<MenuHandlerPlaceholder>("MenuHandler");
         KeyboardInputhandler keyboard = Node<KeyboardInputhandler>("KeyboardInputhandler");
-        foreach (var key in new[] { (KeyCode.UpArrow, InputAction.Up), (KeyCode.DownArrow, InputAction.Down), (KeyCode.LeftArrow, InputAction.Left),
+        foreach (var (key, action) in new[] { (KeyCode.UpArrow, InputAction.Up), (KeyCode.DownArrow, InputAction.Down), (KeyCode.LeftArrow, InputAction.Left),
             (KeyCode.RightArrow, InputAction.Right), (KeyCode.Return, InputAction.Select), (KeyCode.Backspace, InputAction.Return) })
         {
-            keyboard.keyCodeActionDictionarie.Add(key.Item1, key.Item2);
-            keyboard.menuKeycodeActionDictionarie.Add(key.Item1, key.Item2);
+            keyboard.keyCodeActionDictionarie.Add(key, action);
+            keyboard.menuKeycodeActionDictionarie.Add(key, action);
         }
 
         Transform canvas = Node<Canvas>("Hud").transform;
