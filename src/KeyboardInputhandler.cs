@@ -165,18 +165,4 @@ public class KeyboardInputhandler : Manager<InputHandler>
             this.currentlySelected[playerNumber - 1] = newSelection;
         }
     }
-    public IEnumerator DelayCoroutine(float delay)
-    {
-        selectReady = false;
-        yield return new WaitForSeconds(delay);
-        selectReady = true;
-        yield break;
-    }
-    public IEnumerator DelayEnter(float delay)
-    {
-        enterCheck = false;
-        yield return new WaitForSeconds(delay);
-        enterCheck = true;
-        yield break;
-    }
 }
